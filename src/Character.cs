@@ -106,7 +106,7 @@ public class Character : MonoBehaviour
 	{
 		if (pause == false)
 		{
-			if (GameManager.Instance.state == GameState.Game)
+			if (GameManager.Instance.state == GameManager.GameState.Game)
 			{
 				if (timeInvincible > 0)
 				{
@@ -409,7 +409,7 @@ public class Character : MonoBehaviour
 
 	void					OnCollisionEnter(Collision collision)
 	{
-		if (GameManager.Instance.state == GameState.Game)
+		if (GameManager.Instance.state == GameManager.GameState.Game)
 		{
 			// Only the first contact is checked; a normal pointing up means standing on top of
 			// something, not hitting a wall.
@@ -425,7 +425,7 @@ public class Character : MonoBehaviour
 
 	void					OnCollisionStay(Collision collision)
 	{
-		if (GameManager.Instance.state == GameState.Game)
+		if (GameManager.Instance.state == GameManager.GameState.Game)
 		{
 			if (collision.contacts.Length  > 0)
 			{
@@ -439,7 +439,7 @@ public class Character : MonoBehaviour
 
 	void					OnCollisionExit(Collision collision)
 	{
-		if (GameManager.Instance.state == GameState.Game)
+		if (GameManager.Instance.state == GameManager.GameState.Game)
 		{
 			if (collision.contacts.Length  > 0)
 			{

@@ -196,7 +196,7 @@ public class Enemy : MonoBehaviour {
 	{
 		if (pause == false)
 		{
-			if (GameManager.Instance.state == GameState.Game)
+			if (GameManager.Instance.state == GameManager.GameState.Game)
 			{
 				if (waitFrameOnGround > 0)
 				{
@@ -310,7 +310,7 @@ public class Enemy : MonoBehaviour {
 
 	void					OnCollisionEnter(Collision collision)
 	{
-		if (GameManager.Instance.state == GameState.Game)
+		if (GameManager.Instance.state == GameManager.GameState.Game)
 		{
 			if (collision.contacts.Length > 0)
 			{
@@ -324,7 +324,7 @@ public class Enemy : MonoBehaviour {
 
 	void					OnCollisionStay(Collision collision)
 	{
-		if (GameManager.Instance.state == GameState.Game)
+		if (GameManager.Instance.state == GameManager.GameState.Game)
 		{
 			if (collision.contacts.Length > 0)
 			{
@@ -338,7 +338,7 @@ public class Enemy : MonoBehaviour {
 
 	void					OnCollisionExit(Collision collision)
 	{
-		if (GameManager.Instance.state == GameState.Game)
+		if (GameManager.Instance.state == GameManager.GameState.Game)
 		{
 			if (collision.contacts.Length > 0)
 			{

@@ -941,7 +941,7 @@ public class GameManager : MonoBehaviour
                 float distClose = Screen.width + 1;
                 foreach (Enemy e in listEnemies)
                 {
-                    if (e.state != Enemy.State.Dead)
+                    if (e.state != Enemy.State.Dying)
                     {
                         if (e.transform.localPosition.x > player.transform.localPosition.x + player.rig.transform.localPosition.x)
                         {
@@ -957,7 +957,7 @@ public class GameManager : MonoBehaviour
 
                 foreach (EnemyComposed e in listEnemiesComposed)
                 {
-                    if (e.enemy.state != Enemy.State.Dead)
+                    if (e.enemy.state != Enemy.State.Dying)
                     {
                         if (e.transform.localPosition.x > player.transform.localPosition.x + player.rig.transform.localPosition.x)
                         {
@@ -2278,7 +2278,7 @@ public class GameManager : MonoBehaviour
     {
         // No damage while dead, already hurt, invincible or shielded. The last life calls dead
         // instead of hurt.
-        if (player.state != Player.State.Dead && player.state != Player.State.Hurt && player.timeInvincible <= 0 && !shieldIsActive)
+        if (player.state != Player.State.Dying && player.state != Player.State.Hurt && player.timeInvincible <= 0 && !shieldIsActive)
         {
             player.nbLife--;
             ManagerUI.Instance.setLife(player.nbLife);

@@ -20,7 +20,7 @@ public class JumpRandom : MonoBehaviour
         if (!this.isFinish)
         {
             this.time -= Time.deltaTime;
-            if (this.time < 0 && this.enemy.state != StateEnemy.Die)
+            if (this.time < 0 && this.enemy.state != Enemy.State.Dying)
             {
                 this.GetComponent<Rigidbody>().AddRelativeForce(Vector3.up * 200);
                 // Set even though only one jump is wanted; the timer is never rearmed.

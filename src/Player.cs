@@ -140,7 +140,7 @@ public class Player : MonoBehaviour {
     {
         if (!pause)
         {
-            if (GameManager.Instance.state == GameState.Game || GameManager.Instance.state == GameState.WaitEnd)
+            if (GameManager.Instance.state == GameManager.GameState.Game || GameManager.Instance.state == GameManager.GameState.WaitEnd)
             {
 
                 if (timeInvincible > 0)
@@ -534,7 +534,7 @@ public class Player : MonoBehaviour {
 
     public void OnCollisionEnter(Collision collision)
     {
-        if (GameManager.Instance.state == GameState.Game || GameManager.Instance.state == GameState.WaitEnd)
+        if (GameManager.Instance.state == GameManager.GameState.Game || GameManager.Instance.state == GameManager.GameState.WaitEnd)
         {
             if (collision.contacts.Length > 0)
             {
@@ -554,7 +554,7 @@ public class Player : MonoBehaviour {
 
     public void OnCollisionStay(Collision collision)
     {
-        if (GameManager.Instance.state == GameState.Game || GameManager.Instance.state == GameState.WaitEnd)
+        if (GameManager.Instance.state == GameManager.GameState.Game || GameManager.Instance.state == GameManager.GameState.WaitEnd)
         {
             if (collision.contacts.Length > 0)
             {
@@ -571,7 +571,7 @@ public class Player : MonoBehaviour {
 
     public void OnCollisionExit(Collision collision)
     {
-        if (GameManager.Instance.state == GameState.Game || GameManager.Instance.state == GameState.WaitEnd)
+        if (GameManager.Instance.state == GameManager.GameState.Game || GameManager.Instance.state == GameManager.GameState.WaitEnd)
         {
             if (collision.contacts.Length > 0)
             {
