@@ -17,7 +17,6 @@ public static class Runner {
 		Engine.Reset();
 		Application.persistentDataPath = dataPath;
 		Scenes.Register();
-		Scenes.firstTransition = scene == "Menu";
 		Engine.LoadScene(scene);
 	}
 

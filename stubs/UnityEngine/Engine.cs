@@ -68,6 +68,7 @@ public static class Engine {
 		Build(builder);
 		foreach (GameObject go in kept)
 			foreach (GameObject g in Subtree(go)) Send(g, "OnLevelWasLoaded", sceneOrder.IndexOf(name), true, SendMessageOptions.DontRequireReceiver);
+		Flush();
 	}
 
 	/// <summary>One frame of dt seconds: Start, fixed steps with physics, Update, coroutines, LateUpdate, then destruction and a pending scene load.</summary>

@@ -1,0 +1,96 @@
+using UnityEngine;
+
+namespace Host {
+
+public static partial class Scenes {
+	/// <summary>One world backdrop per 20 levels, each a BGManager (its tiles are filled by the Game scene).</summary>
+	static GameObject World(int id) {
+		BGManager world = Prefab<BGManager>("World" + (id + 1));
+		return world.gameObject;
+	}
+
+	static T Panel<T>(Transform parent) where T : MonoBehaviour {
+		return Obj(typeof(T).Name, parent).AddComponent<T>();
+	}
+
+	static void Menu() {
+		Managers();
+		Transform panel = Child<UIPanel>(UI(), "Panel").transform;
+
+		MenuManager menu = Obj("MenuManager").AddComponent<MenuManager>();
+		menu.parentWorld = Obj("Worlds", panel);
+		for (int i = 0; i < 3; i++) menu.listPfWorld.Add(World(i));
+
+		MenuHome home = menu.menuHome = Panel<MenuHome>(panel);
+		home.menuMoveBtn = MoveBtn(home.transform);
+		PopupGPS gps = home.popupGPS = Panel<PopupGPS>(panel);
+		Wire(home, "OnFinishScaleBtn", "tweenBg=OnFinishAlpha", "tweenLogo=");
+		Obj("Logo", home.transform);
+
+		gps.menuHome = home;
+		gps.target = home.gameObject;
+		gps.callback = "OnEndPopupGPS";
+		Wire(gps, "", "tweenBG=OnEndMove");
+
+		MenuSolo solo = menu.menuSolo = Panel<MenuSolo>(panel);
+		solo.menuMoveBtn = MoveBtn(solo.transform);
+		Wire(solo, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG");
+
+		MenuSoloMulti soloMulti = menu.menuSoloMulti = Panel<MenuSoloMulti>(panel);
+		soloMulti.menuMoveBtn = MoveBtn(soloMulti.transform);
+		Wire(soloMulti, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG");
+
+		Obj("ManagerLobby").AddComponent<ManagerLobby>();
+		MenuLobby lobby = menu.menuLobby = Panel<MenuLobby>(panel);
+		Wire(lobby, "", "tweenBG=OnFinishAlphaBG");
+
+		MenuSelectLevel select = menu.menuSelectLevel = Panel<MenuSelectLevel>(panel);
+		select.menuMoveBtn = Child<MenuMoveBtn>(select.transform, "MenuMoveBtn");
+		select.listLevels = Obj("Levels", select.transform);
+		for (int i = 0; i < 20; i++) {
+			SelectorLevel tile = Child<SelectorLevel>(select.listLevels.transform, "Level" + (i + 1));
+			tile.gameObject.AddComponent<BoxCollider>();
+			GameObject icon = Obj("Icon", Obj("Button", tile.transform).transform);
+			Tween<TweenRotation>(icon, select.menuMoveBtn.gameObject, "OnFinishRot");
+			Tween<TweenScale>(icon, select.menuMoveBtn.gameObject, "OnFinishScale");
+			tile.txtLevel = Label(tile.transform, "Number");
+			tile.lockSprite = Sprite(tile.transform, "Lock", "Lock");
+			tile.finishSprite = Sprite(tile.transform, "Finish", "Finish");
+			tile.tween = Tween<TweenScale>(tile.gameObject, null, "");
+			tile.target = select.gameObject;
+			tile.callback = "OnLevel";
+		}
+		Wire(select, "", "tweenTitle=OnEndMoveTitle", "tweenBG=OnEndAlpha");
+
+		MenuSettings settings = menu.menuSettings = Panel<MenuSettings>(panel);
+		settings.menuMoveBtn = MoveBtn(settings.transform);
+		settings.btnSound = Sprite(settings.transform, "btnSound", "Picto_Sfx");
+		settings.btnMusic = Sprite(settings.transform, "btnMusic", "Picto_Music");
+		settings.btnVibration = Sprite(settings.transform, "btnVibration", "Picto_Vibration");
+		foreach (UISprite s in new[] { settings.btnSound, settings.btnMusic, settings.btnVibration }) s.gameObject.AddComponent<BoxCollider>();
+		Wire(settings, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG");
+
+		MenuShop shop = menu.menuShop = Panel<MenuShop>(panel);
+		shop.menuMoveBtn = MoveBtn(shop.transform);
+		shop.grid = Child<UIGrid>(shop.transform, "grid");
+		foreach (string item in new[] { "SecondLuck", "Shield", "Slow", "Squirrel", "Fish", "UpgradeBonus", "All" }) {
+			GameObject go = Obj("item" + item, shop.grid.transform);
+			go.AddComponent<BoxCollider>();
+			typeof(MenuShop).GetField("item" + item).SetValue(shop, go);
+			typeof(MenuShop).GetField("price" + item).SetValue(shop, Label(go.transform, "price" + item));
+		}
+		foreach (string up in new[] { "Shield", "Slow", "Squirrel", "Fish", "Heart" }) {
+			GameObject line = Obj("line" + up, shop.transform);
+			line.AddComponent<BoxCollider>();
+			typeof(MenuShop).GetField("line" + up).SetValue(shop, line);
+			System.Collections.Generic.List<UISprite> sprites = (System.Collections.Generic.List<UISprite>)typeof(MenuShop).GetField("listUp" + up + "Sprite").GetValue(shop);
+			for (int i = 0; i < 3; i++) sprites.Add(Sprite(line.transform, "Up" + up + i, "Upgrade_Off"));
+		}
+		Wire(shop, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG", "tweenTitle=OnEndMoveTitle", "tweenList=OnEndScaleList");
+
+		PopupMenu popup = menu.popup = Panel<PopupMenu>(panel);
+		popup.name = "Popup";
+		Wire(popup, "", "tweenBG=OnEndMove");
+	}
+}
+}
