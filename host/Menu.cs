@@ -84,7 +84,7 @@ public static partial class Scenes {
 			line.AddComponent<BoxCollider>();
 			typeof(MenuShop).GetField("line" + up).SetValue(shop, line);
 			System.Collections.Generic.List<UISprite> sprites = (System.Collections.Generic.List<UISprite>)typeof(MenuShop).GetField("listUp" + up + "Sprite").GetValue(shop);
-			for (int i = 0; i < 3; i++) sprites.Add(Sprite(line.transform, "Up" + up + i, "Upgrade_Off"));
+			for (int i = 0; i < 3; i++) sprites.Add(Sprite(line.transform, "Up" + up + i, "Upgrade"));
 		}
 		Wire(shop, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG", "tweenTitle=OnEndMoveTitle", "tweenList=OnEndScaleList");
 

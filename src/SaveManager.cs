@@ -314,6 +314,9 @@ public class SaveManager : MonoBehaviour {
 		_upgradeHeart = PlayerPrefs.GetInt ("upgradeHeart", 0);
 		_totalGold = PlayerPrefs.GetInt ("totalGold", 0);
 		_totalDistance = PlayerPrefs.GetInt ("totalDistance", 0);
+		_currentGold = PlayerPrefs.GetInt ("currentGold", 0);
+		_noPub = PlayerPrefs.GetInt ("noPub", 0) == 1;
+		_nbGames = PlayerPrefs.GetInt ("nbGames", 0);
 	}
 
 	/// <summary>

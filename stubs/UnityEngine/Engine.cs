@@ -28,7 +28,7 @@ public static class Engine {
 		UIRoot.list.Clear();
 		objects.Clear(); doomed.Clear(); coroutines.Clear();
 		pendingScene = null; scene = null; quit = false; errors = 0; suspended = 0; fixedLeft = 0;
-		Time.Reset(); Input.Reset(); Physics.Reset(); Frame = null;
+		Time.Reset(); Input.Reset(); Physics.Reset(); PlayerPrefs.Reset(); Application.Reset(); Frame = null;
 	}
 
 	public static void RegisterScene(string name, Action builder) {

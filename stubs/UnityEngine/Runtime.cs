@@ -78,6 +78,7 @@ public class AsyncOperation {
 public static class Application {
 	static List<AsyncOperation> loads = new List<AsyncOperation>();
 	public static void LoadLevel(string name) { Engine.pendingScene = name; }
+	internal static void Reset() { loads.Clear(); }
 	/// <summary>Progress moves a step each frame; the scene loads at the end of the frame it completes.</summary>
 	public static AsyncOperation LoadLevelAsync(string levelName) {
 		AsyncOperation op = new AsyncOperation { scene = levelName };
@@ -131,6 +132,8 @@ public static class PlayerPrefs {
 		System.IO.File.WriteAllLines(File, lines);
 	}
 	public static void DeleteAll() { Values.Clear(); Save(); }
+	/// <summary>A new run reads the file again.</summary>
+	internal static void Reset() { values = null; }
 }
 
 public static class Random {
