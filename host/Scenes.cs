@@ -15,6 +15,7 @@ public static partial class Scenes {
 		Engine.RegisterScene("Menu", Menu);
 		Engine.RegisterScene("Intro", Intro);
 		Engine.RegisterScene("Conclu", Conclu);
+		Engine.RegisterScene("Game", Game);
 	}
 
 	static GameObject Obj(string name, Transform parent = null) {
@@ -96,7 +97,9 @@ public static partial class Scenes {
 		}
 		foreach (FieldInfo f in tweens) {
 			string suffix = f.Name.Substring("tween".Length);
-			Component host = (screen.GetType().GetField("btn" + suffix) ?? screen.GetType().GetField("box" + suffix))?.GetValue(screen) as Component;
+			FieldInfo paired = screen.GetType().GetField("btn" + suffix) ?? screen.GetType().GetField("box" + suffix)
+				?? screen.GetType().GetField(char.ToLower(suffix[0]) + suffix.Substring(1));
+			Component host = paired == null ? null : paired.GetValue(screen) as Component;
 			GameObject go = host != null ? host.gameObject : Obj(f.Name, t);
 			string callback;
 			if (!named.TryGetValue(f.Name, out callback)) callback = defaultCallback;
@@ -115,7 +118,7 @@ public static partial class Scenes {
 	}
 
 	/// <summary>Manager, SaveManager and SoundManager, which every scene holds; later copies destroy themselves.</summary>
-	static void Managers() {
+	static Manager Managers() {
 		Manager manager = Obj("Manager").AddComponent<Manager>();
 		manager.transition = Manager.TypeTransition.ToMenu;
 		TypeBonus[] bonuses = { TypeBonus.Shield, TypeBonus.BulletTime, TypeBonus.Squirrel, TypeBonus.Bridge, TypeBonus.Heart };
@@ -131,6 +134,7 @@ public static partial class Scenes {
 		Audio3DSound audio = Prefab<Audio3DSound>("Audio3D");
 		audio.gameObject.AddComponent<AudioSource>();
 		sm.pf3DAudio = audio.gameObject;
+		return manager;
 	}
 
 	/// <summary>The UI root and its camera, under which the screens sit.</summary>

@@ -361,7 +361,9 @@ public static class Engine {
 	}
 	static bool Serialized(FieldInfo f) {
 		if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
-		return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+		// The stand-ins' own state (auto-property values) is scene data too; the life cycle's flags are not.
+		bool stub = f.DeclaringType.Assembly == typeof(Engine).Assembly && f.DeclaringType != typeof(MonoBehaviour);
+		return f.IsPublic || f.IsDefined(typeof(SerializeField), false) || stub;
 	}
 	static object CopyValue(object v, Dictionary<Object, Object> map) {
 		if (v == null) return null;
