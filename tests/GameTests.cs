@@ -1,0 +1,219 @@
+using System.Collections.Generic;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A run, from the host's Game scene, driven by keys and frames.</summary>
+public class GameTests : GameTest {
+	GameManager gm { get { return GameManager.Instance; } }
+	Player player { get { return GameManager.Instance.player; } }
+	float PlayerX { get { return player.transform.localPosition.x + player.rig.transform.localPosition.x; } }
+
+	void Run(Mode mode, int level, params (string, int)[] saved) {
+		Saved(saved);
+		Scenes.mode = mode;
+		Scenes.level = level;
+		UnityEngine.Random.InitState(1);
+		Start("Game");
+		Wait(0.1f);
+	}
+
+	/// <summary>A pooled pickup put where the runner is.</summary>
+	GameObject AtRunner(GameObject prefab, float ahead = 0f) {
+		return Spawner.Instantiate(prefab, player.myCollider.bounds.center + Vector3.right * ahead * gm.transCoins.lossyScale.x, gm.transCoins.gameObject);
+	}
+
+	List<Vector3> Course() {
+		List<Vector3> pieces = new List<Vector3>();
+		foreach (Transform t in gm.transPattern) pieces.Add(new Vector3(t.localPosition.x, t.localPosition.y, t.localScale.x));
+		return pieces;
+	}
+
+	[Fact]
+	public void AStoryLevelAlwaysBuildsTheSameCourseWithLivesAndSecondChanceFromTheSave() {
+		Run(Mode.Story, 5, ("upgradeHeart", 2), ("bonus2ndLuck", 1));
+		List<Vector3> first = Course();
+		Assert.Equal(4, player.nbLife);
+		Assert.Equal(1, gm.nb2ndLuck);
+		Assert.Equal(1, Count("[plugin] track /game/story/5"));
+
+		Run(Mode.Story, 5);
+		Assert.Equal(first, Course());
+		Run(Mode.Story, 0, ("bonus2ndLuck", 1));
+		Assert.Equal(0, gm.nb2ndLuck);
+	}
+
+	[Fact]
+	public void TheCourseIsBuiltAheadAndRemovedBehindWhileTheCameraFollows() {
+		Run(Mode.Survival, 0);
+		Transform firstPiece = gm.transPattern.GetChild(0);
+		float camStart = gm.cameraMain.transform.localPosition.x;
+		Wait(4f);
+		Assert.True(PlayerX > 1000f);
+		Assert.False(firstPiece.gameObject.activeSelf);
+		float end = float.MinValue;
+		foreach (Transform t in gm.transPattern) end = System.Math.Max(end, t.localPosition.x + t.localScale.x);
+		Assert.True(end - PlayerX >= Screen.width * 1.5f - 1f);
+		float cam = gm.cameraMain.transform.localPosition.x;
+		Assert.True(cam > camStart + 900f);
+		Assert.InRange(PlayerX - cam, -400f, -100f);
+	}
+
+	float Peak(float hold) {
+		Run(Mode.Survival, 0);
+		Wait(1.5f);
+		float start = player.transform.localPosition.y, peak = start;
+		Input.SetKey(KeyCode.UpArrow, true);
+		for (int i = 0; i < 40; i++) {
+			if (i * Runner.Frame >= hold) Input.SetKey(KeyCode.UpArrow, false);
+			Wait(Runner.Frame);
+			peak = System.Math.Max(peak, player.transform.localPosition.y);
+		}
+		return peak - start;
+	}
+
+	[Fact]
+	public void UpArrowJumpsAndALongerHoldJumpsHigher() {
+		float shortJump = Peak(0.1f);
+		float longJump = Peak(0.5f);
+		Assert.True(shortJump > 30f, "short " + shortJump);
+		Assert.True(longJump > shortJump + 50f, "long " + longJump + " short " + shortJump);
+	}
+
+	[Fact]
+	public void DownArrowSlidesAndATouchOnTheLeftHalfJumps() {
+		Run(Mode.Survival, 0);
+		Wait(1.5f);
+		Runner.Key(KeyCode.DownArrow, 0.1f);
+		Assert.Equal(Player.State.Slide, player.state);
+		Wait(1.5f);
+		Runner.Touch(100f, 300f, 0.2f);
+		Assert.Equal(Player.State.Jump, player.state);
+	}
+
+	[Fact]
+	public void HolesCostALifeAndPutTheRunnerBackAndTheLastEndsTheRunWithResults() {
+		Run(Mode.Survival, 0);
+		Wait(8.5f);
+		Assert.Equal(1, player.nbLife);
+		Assert.Equal("Life_Picto_Heart_empty", Find("Heart1").GetComponent<UISprite>().spriteName);
+		Assert.Equal(GameManager.GameState.Game, gm.state);
+		Wait(10f);
+		Assert.Equal(GameManager.GameState.End, gm.state);
+		MenuGoodJob results = Find("MenuGoodJob").GetComponent<MenuGoodJob>();
+		Assert.True(results.gameObject.activeSelf);
+		Wait(3f);
+		Assert.Equal("" + gm.nbCoins, results.labelNbCoins.text);
+		Assert.Equal("0", results.labelNbLifes.text);
+		Assert.True(gm.nbCoins > 0);
+		Assert.Equal(gm.nbCoins, SaveManager.Instance.currentGold);
+		Assert.Equal(gm.distancePlayer, SaveManager.Instance.totalDistance);
+		Assert.Equal(1, SaveManager.Instance.nbGames);
+
+		Send("MenuGoodJob", "OnRetry");
+		Wait(0.5f);
+		Assert.Equal(Manager.TypeTransition.ToGame, Manager.Instance.transition);
+		Assert.Equal("Game", Engine.scene);
+		int coins = gm.nbCoins;
+		Restart("Menu");
+		Assert.Equal(coins, SaveManager.Instance.currentGold);
+	}
+
+	[Fact]
+	public void CoinsAreCountedAndAHeartRestoresALifeButNotPastTheMaximum() {
+		Run(Mode.Survival, 0);
+		Wait(1f);
+		int coins = gm.nbCoins;
+		AtRunner(gm.pfCoin);
+		Wait(0.1f);
+		Assert.Equal(coins + 1, gm.nbCoins);
+
+		AtRunner(gm.pfLife);
+		Wait(0.1f);
+		Assert.Equal(2, player.nbLife);
+		Wait(7.5f);
+		Assert.Equal(1, player.nbLife);
+		AtRunner(gm.pfLife);
+		Wait(0.1f);
+		Assert.Equal(2, player.nbLife);
+		Assert.Equal("Life_Picto_Heart", Find("Heart1").GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
+	public void TheSurvivalHudShowsTheDistance() {
+		Run(Mode.Survival, 0);
+		Wait(3f);
+		Assert.True(Shown("goDistance"));
+		Assert.Matches("^[1-9][0-9]*m$", Find("labelDistance").GetComponent<UILabel>().text);
+		Run(Mode.Story, 1);
+		Assert.False(Shown("goDistance"));
+	}
+
+	[Fact]
+	public void EscapePausesAndTheMenuResumesOpensSettingsAndRestarts() {
+		Run(Mode.Survival, 0);
+		Wait(1f);
+		Runner.Key(KeyCode.Escape, 0.05f);
+		Assert.Equal(0f, Time.timeScale);
+		Wait(1f);
+		float x = PlayerX;
+		Assert.True(Shown("ManagerPause"));
+		Send("ManagerPause", "OnSettings");
+		Wait(1f);
+		Assert.True(Shown("MenuGameSettings"));
+		Send("MenuGameSettings", "OnSound");
+		Assert.False(SaveManager.Instance.sound);
+		Send("MenuGameSettings", "OnBack");
+		Wait(1f);
+		Assert.True(Shown("ManagerPause"));
+		Assert.Equal(x, PlayerX);
+		Send("ManagerPause", "OnMoreGames");
+		Assert.Equal(1, Count("[plugin] showOtherGames"));
+		Send("ManagerPause", "OnResume");
+		Wait(1f);
+		Assert.False(Shown("ManagerPause"));
+		Assert.True(Time.timeScale > 0.7f);
+		Assert.True(PlayerX > x);
+
+		Send("btnPause", "OnPause");
+		Runner.Key(KeyCode.Escape, 0.05f);
+		Wait(1f);
+		Send("ManagerPause", "OnRestart");
+		Wait(0.1f);
+		Assert.Equal(1, Count("[scene] Game") - 1);
+	}
+
+	[Fact]
+	public void PauseHomeGoesThroughLoadingToTheMenu() {
+		Run(Mode.Survival, 0);
+		Wait(1f);
+		Runner.Key(KeyCode.Escape, 0.05f);
+		Wait(1f);
+		Send("ManagerPause", "OnHome");
+		Wait(1f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("Menu", Engine.scene);
+	}
+
+	[Fact]
+	public void AStoryWinAtTheChestUnlocksTheNextLevelAndNextLeadsOn() {
+		Run(Mode.Story, 3);
+		Wait(1f);
+		AtRunner(gm.pfChest, 40f);
+		Wait(0.5f);
+		Assert.Equal(GameManager.GameState.WaitEnd, gm.state);
+		Wait(2f);
+		Assert.True(Shown("EndGame"));
+		Wait(3f);
+		Assert.True(Shown("MenuGoodJob"));
+		Assert.Equal(4, SaveManager.Instance.levelUnlock);
+		Assert.Equal(1, Count("[plugin] track /game/story/3/win"));
+		Send("MenuGoodJob", "OnNext");
+		Assert.Equal(4, Manager.Instance.level);
+		Assert.Equal(Manager.TypeTransition.ToGame, Manager.Instance.transition);
+
+		Manager.Instance.level = 59;
+		Send("MenuGoodJob", "OnNext");
+		Assert.Equal(Manager.TypeTransition.ToConclu, Manager.Instance.transition);
+	}
+}
