@@ -110,11 +110,11 @@ public class GameTests : GameTest {
 		Assert.Equal(gm.distancePlayer, SaveManager.Instance.totalDistance);
 		Assert.Equal(1, SaveManager.Instance.nbGames);
 
+		int coins = gm.nbCoins;
 		Send("MenuGoodJob", "OnRetry");
 		Wait(0.5f);
 		Assert.Equal(Manager.TypeTransition.ToGame, Manager.Instance.transition);
 		Assert.Equal("Game", Engine.scene);
-		int coins = gm.nbCoins;
 		Restart("Menu");
 		Assert.Equal(coins, SaveManager.Instance.currentGold);
 	}
