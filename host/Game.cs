@@ -57,9 +57,41 @@ public static partial class Scenes {
 		return Done(go);
 	}
 
-	/// <summary>One tile set a world: ground, opening, closing, trap gap and mini ground.</summary>
-	static GameObject GameWorld(int id) {
+	static GameObject Strip(string name, float width) {
+		GameObject go = Obj(name);
+		go.AddComponent<UITexture>();
+		go.transform.localScale = new Vector3(width, 100f, 1f);
+		return Done(go);
+	}
+
+	/// <summary>
+	/// A world: a far layer that wraps round, a composed hill line and a town line, and one tile set
+	/// for the course (ground, opening, closing, trap gap and mini ground).
+	/// </summary>
+	static GameObject World(int id) {
 		BGManager world = Obj("World" + (id + 1)).AddComponent<BGManager>();
+		BG far = new BG { speed = 0.2f, listBG = new List<GameObject>() };
+		for (int i = 0; i < 3; i++) {
+			GameObject cloud = Obj("Far" + i, world.transform);
+			cloud.AddComponent<UITexture>();
+			cloud.transform.localPosition = new Vector3(i * 700f, 300f, 5f);
+			cloud.transform.localScale = new Vector3(700f, 200f, 1f);
+			far.listBG.Add(cloud);
+		}
+		world.listBG.Add(far);
+		BGComposer hills = Child<BGComposer>(world.transform, "Hills");
+		for (int i = 0; i < 2; i++) hills.listPfBGMiddle.Add(Strip("Hill" + id + "_" + i, 200f));
+		for (int i = 0; i < 4; i++) hills.listPfBGBorder.Add(Strip("HillEdge" + id + "_" + i, 50f));
+		hills.sizeMin = 2; hills.sizeMax = 4; hills.holeWidthMin = 100f; hills.holeWidthMax = 300f; hills.speed = 0.5f;
+		world.listBGComposer.Add(hills);
+		BGComposerTown town = Child<BGComposerTown>(world.transform, "Town");
+		for (int i = 0; i < 2; i++) {
+			GameObject house = Obj("House" + id + "_" + i);
+			Obj("Walls", house.transform).AddComponent<UITexture>().transform.localScale = new Vector3(150f + 50f * i, 200f, 1f);
+			town.listPfHouse.Add(Done(house));
+		}
+		town.sizeMin = 1; town.sizeMax = 3; town.holeWidthMin = 100f; town.holeWidthMax = 200f; town.speed = 0.7f; town.scale = 1f; town.alpha = 0.8f;
+		world.listBGComposerTown.Add(town);
 		world.listPfPlatform.Add(Piece("Ground" + id, 120f, true));
 		world.listPfPlatform.Add(Piece("Opening" + id, 60f, true));
 		world.listPfPlatform.Add(Piece("Closing" + id, 60f, true));
@@ -163,7 +195,7 @@ public static partial class Scenes {
 		gm.heightMinPattern = -400f;
 		gm.heightPattern = 150f;
 		gm.pfPlayer = PlayerPrefab();
-		for (int i = 0; i < 3; i++) gm.listPfWorld.Add(GameWorld(i));
+		for (int i = 0; i < 3; i++) gm.listPfWorld.Add(World(i));
 		gm.pfPlatformHigh = Piece("PlatformHigh", 300f, true);
 		gm.pfPlatformHighLeft = Piece("PlatformHighLeft", 300f, true);
 		gm.pfPlatformHighRight = Piece("PlatformHighRight", 300f, true);

@@ -3,12 +3,6 @@ using UnityEngine;
 namespace Host {
 
 public static partial class Scenes {
-	/// <summary>One world backdrop per 20 levels, each a BGManager (its tiles are filled by the Game scene).</summary>
-	static GameObject World(int id) {
-		BGManager world = Prefab<BGManager>("World" + (id + 1));
-		return world.gameObject;
-	}
-
 	static T Panel<T>(Transform parent) where T : MonoBehaviour {
 		return Obj(typeof(T).Name, parent).AddComponent<T>();
 	}
@@ -87,6 +81,9 @@ public static partial class Scenes {
 			for (int i = 0; i < 3; i++) sprites.Add(Sprite(line.transform, "Up" + up + i, "Upgrade"));
 		}
 		Wire(shop, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG", "tweenTitle=OnEndMoveTitle", "tweenList=OnEndScaleList");
+
+		FoxMenu fox = Obj("FoxMenu", panel).AddComponent<FoxMenu>();
+		fox.spriteAnim = Anim(fox.transform, "Fox", Atlas("FoxAtlas", "Run", "Jump", "Slide_Begin", "Slide_End"));
 
 		PopupMenu popup = menu.popup = Panel<PopupMenu>(panel);
 		popup.name = "Popup";

@@ -128,9 +128,9 @@ public static partial class Scenes {
 		Obj("SaveManager").AddComponent<SaveManager>();
 
 		GameObject sound = Obj("SoundManager");
-		for (int i = 0; i < 3; i++) Child<AudioSource>(sound.transform, i < 2 ? "Music" + i : "Effect");
+		for (int i = 0; i < 3; i++) Child<AudioSource>(sound.transform, i < 2 ? "Music" + i : "Effect").loop = i < 2;
 		SoundManager sm = sound.AddComponent<SoundManager>();
-		foreach (SoundType type in Enum.GetValues(typeof(SoundType))) sm.listSound.Add(new AudioClip { name = type.ToString() });
+		foreach (SoundType type in Enum.GetValues(typeof(SoundType))) sm.listSound.Add(new AudioClip { name = type.ToString(), length = type.ToString().StartsWith("Music") ? 60f : 0.5f });
 		Audio3DSound audio = Prefab<Audio3DSound>("Audio3D");
 		audio.gameObject.AddComponent<AudioSource>();
 		sm.pf3DAudio = audio.gameObject;

@@ -39,7 +39,7 @@ public class LeafShield : MonoBehaviour
     void OnEnable()
     {
         // Duration is re-read on each enable so a later upgrade applies to the next shield.
-        this.timeMax = Manager.Instance.getTimeBonus(TypeBonus.Squirrel, SaveManager.Instance.upgradeShield);
+        this.timeMax = Manager.Instance.getTimeBonus(TypeBonus.Shield, SaveManager.Instance.upgradeShield);
         this.timeCurrent = this.timeMax;
 
         // maxCurrent is 0 after OnDisable, so this normally enables nothing and the leaves

@@ -38,19 +38,28 @@ public class Camera : Behaviour {
 	}
 }
 
-public class AudioClip : Object { }
+/// <summary>A silent clip: only its length in seconds, as scene data.</summary>
+public class AudioClip : Object {
+	public float length { get; set; } = 1f;
+}
 
-/// <summary>Plays nothing aloud: it records what it was asked to play.</summary>
+/// <summary>Plays nothing aloud: it records what it was asked to play, and a clip plays for its length in real time.</summary>
 public class AudioSource : Behaviour {
+	bool playing;
+	float started;
 	public AudioClip clip { get; set; }
 	public float volume { get; set; } = 1f;
 	public bool loop { get; set; }
 	public float spatialBlend { get; set; } = 1f;
-	public bool isPlaying { get; private set; }
+	public bool isPlaying { get { return playing && clip != null && (loop || Time.realtimeSinceStartup - started < clip.length); } }
 	public readonly List<AudioClip> played = new List<AudioClip>();
-	public void Play() { isPlaying = clip != null; if (clip != null) played.Add(clip); }
-	public void Stop() { isPlaying = false; }
-	public void Pause() { isPlaying = false; }
+	public void Play() {
+		playing = clip != null;
+		started = Time.realtimeSinceStartup;
+		if (clip != null) played.Add(clip);
+	}
+	public void Stop() { playing = false; }
+	public void Pause() { playing = false; }
 }
 
 public class Animation : Behaviour {
