@@ -87,6 +87,7 @@ public static class Engine {
 		Each("Update");
 		RunCoroutines();
 		Each("LateUpdate");
+		Each("OnGUI");
 		Input.EndFrame();
 		Flush();
 		if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadScene(s); }

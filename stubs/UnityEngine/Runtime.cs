@@ -93,7 +93,12 @@ public static class Application {
 		}
 		if (loads.Count == 0) Engine.Frame -= AdvanceLoads;
 	}
-	public static string persistentDataPath { get; set; } = "save";
+	static string dataPath = "save";
+	/// <summary>The folder the host sets; it exists once asked for, as on a device.</summary>
+	public static string persistentDataPath {
+		get { Directory.CreateDirectory(dataPath); return dataPath; }
+		set { dataPath = value; }
+	}
 	public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 	public static bool isPlaying { get { return true; } }
 	public static int targetFrameRate { get; set; }
@@ -128,7 +133,6 @@ public static class PlayerPrefs {
 	public static void Save() {
 		List<string> lines = new List<string>();
 		foreach (KeyValuePair<string, int> kv in Values) lines.Add(kv.Key + "\t" + kv.Value);
-		Directory.CreateDirectory(Application.persistentDataPath);
 		System.IO.File.WriteAllLines(File, lines);
 	}
 	public static void DeleteAll() { Values.Clear(); Save(); }
