@@ -92,7 +92,7 @@ public static partial class Scenes {
 		}
 		town.sizeMin = 1; town.sizeMax = 3; town.holeWidthMin = 100f; town.holeWidthMax = 200f; town.speed = 0.7f; town.scale = 1f; town.alpha = 0.8f;
 		world.listBGComposerTown.Add(town);
-		world.listPfPlatform.Add(Piece("Ground" + id, 120f, true));
+		world.listPfPlatform.Add(Piece("Ground" + id, 300f, true));
 		world.listPfPlatform.Add(Piece("Opening" + id, 60f, true));
 		world.listPfPlatform.Add(Piece("Closing" + id, 60f, true));
 		world.listPfPlatform.Add(Piece("Trap" + id, 200f, false));
@@ -130,7 +130,10 @@ public static partial class Scenes {
 		manager.modeGame = mode;
 		manager.level = level;
 		Physics.IgnoreLayerCollision(LayerEjected, LayerGround);
-		foreach (int other in new[] { LayerPlayer, LayerEjected, LayerGround }) Physics.IgnoreLayerCollision(LayerDead, other);
+		foreach (int other in new[] { LayerPlayer, LayerEjected }) {
+			Physics.IgnoreLayerCollision(LayerDead, other);
+			Physics.IgnoreLayerCollision(LayerEnemy, other);
+		}
 
 		Transform cam = UI();
 		Transform root = cam.parent;
@@ -229,6 +232,7 @@ public static partial class Scenes {
 		gm.pfNoBonus = Done(Pickup<StopBonus>("NoBonus", 20f, 2000f));
 		gm.pfYesJump = Done(Pickup<ResumeJump>("YesJump", 20f, 2000f));
 		gm.pfYesSlide = Done(Pickup<ResumeSlide>("YesSlide", 20f, 2000f));
+		Dangers(gm);
 	}
 }
 }

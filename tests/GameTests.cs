@@ -5,17 +5,26 @@ using Xunit;
 
 /// <summary>A run, from the host's Game scene, driven by keys and frames.</summary>
 public class GameTests : GameTest {
-	GameManager gm { get { return GameManager.Instance; } }
+	protected GameManager gm { get { return GameManager.Instance; } }
 	Player player { get { return GameManager.Instance.player; } }
 	float PlayerX { get { return player.transform.localPosition.x + player.rig.transform.localPosition.x; } }
 
-	void Run(Mode mode, int level, params (string, int)[] saved) {
+	/// <summary>A run of that mode and level; its course holds no dangers unless asked.</summary>
+	protected void Run(Mode mode, int level, params (string, int)[] saved) { Run(mode, level, false, saved); }
+	protected void Run(Mode mode, int level, bool dangers, params (string, int)[] saved) {
 		Saved(saved);
 		Scenes.mode = mode;
 		Scenes.level = level;
 		UnityEngine.Random.InitState(1);
 		Start("Game");
+		if (!dangers) GameManager.Instance.listPfDanger.Clear();
 		Wait(0.1f);
+	}
+
+	/// <summary>Runs frames until the condition holds, for at most that many seconds.</summary>
+	protected static bool Until(System.Func<bool> done, float seconds) {
+		for (float t = 0; t < seconds && !done(); t += Runner.Frame) Runner.Wait(Runner.Frame);
+		return done();
 	}
 
 	/// <summary>A pooled pickup put where the runner is.</summary>
@@ -94,12 +103,11 @@ public class GameTests : GameTest {
 	[Fact]
 	public void HolesCostALifeAndPutTheRunnerBackAndTheLastEndsTheRunWithResults() {
 		Run(Mode.Survival, 0);
-		Wait(8.5f);
-		Assert.Equal(1, player.nbLife);
+		Assert.True(Until(() => player.nbLife == 1, 30f));
+		Wait(0.5f);
 		Assert.Equal("Life_Picto_Heart_empty", Find("Heart1").GetComponent<UISprite>().spriteName);
 		Assert.Equal(GameManager.GameState.Game, gm.state);
-		Wait(10f);
-		Assert.Equal(GameManager.GameState.End, gm.state);
+		Assert.True(Until(() => gm.state == GameManager.GameState.End, 40f));
 		MenuGoodJob results = Find("MenuGoodJob").GetComponent<MenuGoodJob>();
 		Assert.True(results.gameObject.activeSelf);
 		Wait(3f);
@@ -131,8 +139,8 @@ public class GameTests : GameTest {
 		AtRunner(gm.pfLife);
 		Wait(0.1f);
 		Assert.Equal(2, player.nbLife);
-		Wait(7.5f);
-		Assert.Equal(1, player.nbLife);
+		Assert.True(Until(() => player.nbLife == 1, 30f));
+		Wait(1f);
 		AtRunner(gm.pfLife);
 		Wait(0.1f);
 		Assert.Equal(2, player.nbLife);
