@@ -104,6 +104,8 @@ public static partial class Scenes {
 		UIMagmaAtlasAnimation atlas = Atlas("PlayerAtlas", "Run", "Jump", "Landing", "Slide_Begin", "Slide_End", "Hurt", "Recovery",
 			"Begin_Die", "End_Die", "Walk_Begin_Pew", "Walk_End_Pew", "Stop");
 		Player player = Obj("Player").AddComponent<Player>();
+		Rigidbody root = player.gameObject.AddComponent<Rigidbody>();
+		root.isKinematic = true;
 		player.vel = 0.6f;
 		Rigidbody rig = player.rig = Child<Rigidbody>(player.transform, "Rig");
 		rig.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;

@@ -122,8 +122,11 @@ public static partial class Scenes {
 		Manager manager = Obj("Manager").AddComponent<Manager>();
 		manager.transition = Manager.TypeTransition.ToMenu;
 		TypeBonus[] bonuses = { TypeBonus.Shield, TypeBonus.BulletTime, TypeBonus.Squirrel, TypeBonus.Bridge, TypeBonus.Heart };
-		foreach (TypeBonus b in bonuses)
-			manager.listPriceUpgrade.Add(new PriceUpgrade { upgrade = b, listPrice = new[] { 500, 1500, 4000 }, listTime = new[] { 5f, 7f, 9f, 12f } });
+		float[] seconds = { 6f, 3f, 5f, 4f, 0f };
+		for (int i = 0; i < bonuses.Length; i++) {
+			float s = seconds[i];
+			manager.listPriceUpgrade.Add(new PriceUpgrade { upgrade = bonuses[i], listPrice = new[] { 500, 1500, 4000 }, listTime = new[] { s, s + 2f, s + 4f, s + 6f } });
+		}
 
 		Obj("SaveManager").AddComponent<SaveManager>();
 

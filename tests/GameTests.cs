@@ -4,10 +4,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>A run, from the host's Game scene, driven by keys and frames.</summary>
-public class GameTests : GameTest {
+public abstract class RunTest : GameTest {
 	protected GameManager gm { get { return GameManager.Instance; } }
-	Player player { get { return GameManager.Instance.player; } }
-	float PlayerX { get { return player.transform.localPosition.x + player.rig.transform.localPosition.x; } }
+	protected Player player { get { return GameManager.Instance.player; } }
+	protected float PlayerX { get { return player.transform.localPosition.x + player.rig.transform.localPosition.x; } }
+
+	/// <summary>The scene's dangers, pooled by the GameManager whether the course draws them or not.</summary>
+	protected List<TypePfDanger> kinds;
 
 	/// <summary>A run of that mode and level; its course holds no dangers unless asked.</summary>
 	protected void Run(Mode mode, int level, params (string, int)[] saved) { Run(mode, level, false, saved); }
@@ -17,6 +20,7 @@ public class GameTests : GameTest {
 		Scenes.level = level;
 		UnityEngine.Random.InitState(1);
 		Start("Game");
+		kinds = new List<TypePfDanger>(GameManager.Instance.listPfDanger);
 		if (!dangers) GameManager.Instance.listPfDanger.Clear();
 		Wait(0.1f);
 	}
@@ -28,10 +32,13 @@ public class GameTests : GameTest {
 	}
 
 	/// <summary>A pooled pickup put where the runner is.</summary>
-	GameObject AtRunner(GameObject prefab, float ahead = 0f) {
+	protected GameObject AtRunner(GameObject prefab, float ahead = 0f) {
 		return Spawner.Instantiate(prefab, player.myCollider.bounds.center + Vector3.right * ahead * gm.transCoins.lossyScale.x, gm.transCoins.gameObject);
 	}
 
+}
+
+public class GameTests : RunTest {
 	List<Vector3> Course() {
 		List<Vector3> pieces = new List<Vector3>();
 		foreach (Transform t in gm.transPattern) pieces.Add(new Vector3(t.localPosition.x, t.localPosition.y, t.localScale.x));
@@ -183,8 +190,7 @@ public class GameTests : GameTest {
 		Assert.True(Time.timeScale > 0.7f);
 		Assert.True(PlayerX > x);
 
-		Send("btnPause", "OnPause");
-		Runner.Key(KeyCode.Escape, 0.05f);
+		Send("ManagerUI", "OnPause");
 		Wait(1f);
 		Send("ManagerPause", "OnRestart");
 		Wait(0.1f);
