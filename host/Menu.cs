@@ -66,15 +66,31 @@ public static partial class Scenes {
 
 		MenuShop shop = menu.menuShop = Panel<MenuShop>(panel);
 		shop.menuMoveBtn = MoveBtn(shop.transform);
-		shop.grid = Child<UIGrid>(shop.transform, "grid");
+		// The bonus list and the forge scroll in clipped panels, a window of 600 x 500 on content taller than it.
+		shop.goShop = Child<UIDraggablePanel>(shop.transform, "goShop");
+		shop.goForge = Child<UIDraggablePanel>(shop.transform, "goForge");
+		foreach (UIDraggablePanel p in new[] { shop.goShop, shop.goForge }) {
+			UIPanel clip = p.gameObject.AddComponent<UIPanel>();
+			clip.clipping = UIDrawCall.Clipping.SoftClip;
+			clip.clipRange = new Vector4(0f, 0f, 600f, 500f);
+		}
+		shop.grid = Child<UIGrid>(shop.goShop.transform, "grid");
+		shop.grid.cellHeight = 160f;
+		shop.grid.maxPerLine = 1;
+		shop.grid.transform.localPosition = new Vector3(0f, 175f, 0f);
 		foreach (string item in new[] { "SecondLuck", "Shield", "Slow", "Squirrel", "Fish", "UpgradeBonus", "All" }) {
 			GameObject go = Obj("item" + item, shop.grid.transform);
 			go.AddComponent<BoxCollider>();
+			Sprite(go.transform, "box", "Item_" + item).transform.localScale = new Vector3(500f, 150f, 1f);
 			typeof(MenuShop).GetField("item" + item).SetValue(shop, go);
 			typeof(MenuShop).GetField("price" + item).SetValue(shop, Label(go.transform, "price" + item));
 		}
+		float lineY = 175f;
 		foreach (string up in new[] { "Shield", "Slow", "Squirrel", "Fish", "Heart" }) {
-			GameObject line = Obj("line" + up, shop.transform);
+			GameObject line = Obj("line" + up, shop.goForge.transform);
+			line.transform.localPosition = new Vector3(0f, lineY, 0f);
+			lineY -= 160f;
+			Sprite(line.transform, "box", "Forge_" + up).transform.localScale = new Vector3(500f, 150f, 1f);
 			line.AddComponent<BoxCollider>();
 			typeof(MenuShop).GetField("line" + up).SetValue(shop, line);
 			System.Collections.Generic.List<UISprite> sprites = (System.Collections.Generic.List<UISprite>)typeof(MenuShop).GetField("listUp" + up + "Sprite").GetValue(shop);

@@ -244,6 +244,28 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
+	public void ShopScrollArrowsMoveTheListUntilItsEnds() {
+		Menu();
+		MenuShop shop = Shop();
+		Vector3 top = shop.goShop.transform.localPosition;
+		Assert.True(shop.btnDown.gameObject.activeSelf);
+		Send("MenuShop", "OnPressDown");
+		Wait(1f);
+		Assert.True(shop.goShop.transform.localPosition.y > top.y + 100f);
+		Wait(3f);
+		float end = shop.goShop.transform.localPosition.y;
+		Assert.False(shop.btnDown.gameObject.activeSelf);
+		Assert.True(shop.btnUp.gameObject.activeSelf);
+		Wait(0.5f);
+		Assert.Equal(end, shop.goShop.transform.localPosition.y);
+		Send("MenuShop", "OnReleaseDown");
+		Send("MenuShop", "OnPressUp");
+		Wait(5f);
+		Assert.False(shop.btnUp.gameObject.activeSelf);
+		Assert.InRange(shop.goShop.transform.localPosition.y, top.y - 20f, top.y + 1f);
+	}
+
+	[Fact]
 	public void SoloMultiAndLobbyShowAndBackReturns() {
 		Menu();
 		Send("MenuManager", "showSoloMulti");
