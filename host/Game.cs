@@ -179,11 +179,7 @@ public static partial class Scenes {
 		Wire(pause, "OnEndAnimPause");
 		MenuGameSettings settings = menus.panelSettings = Panel<MenuGameSettings>(cam);
 		settings.menuMoveBtn = MoveBtn(settings.transform);
-		settings.btnSound = Sprite(settings.transform, "btnSound", "Picto_Sfx");
-		settings.btnMusic = Sprite(settings.transform, "btnMusic", "Picto_Music");
-		settings.btnVibration = Sprite(settings.transform, "btnVibration", "Picto_Vibration");
-		foreach (UISprite s in new[] { settings.btnSound, settings.btnMusic, settings.btnVibration }) s.gameObject.AddComponent<BoxCollider>();
-		Wire(settings, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG");
+		Settings(settings);
 
 		GameManager gm = Obj("GameManager").AddComponent<GameManager>();
 		gm.cameraMain = cam.GetComponent<UICamera>();

@@ -7,6 +7,14 @@ public static partial class Scenes {
 		return Obj(typeof(T).Name, parent).AddComponent<T>();
 	}
 
+	/// <summary>A sound, music and vibration panel (menu or in game): its toggles show their "on" sprites.</summary>
+	static void Settings(MonoBehaviour settings) {
+		Wire(settings, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG");
+		string[,] toggles = { { "btnSound", "Picto_Sfx" }, { "btnMusic", "Picto_Music" }, { "btnVibration", "Picto_Vibration" } };
+		for (int i = 0; i < toggles.GetLength(0); i++)
+			((UISprite)settings.GetType().GetField(toggles[i, 0]).GetValue(settings)).spriteName = toggles[i, 1];
+	}
+
 	static void Menu() {
 		Managers();
 		Transform panel = Child<UIPanel>(UI(), "Panel").transform;
@@ -58,11 +66,7 @@ public static partial class Scenes {
 
 		MenuSettings settings = menu.menuSettings = Panel<MenuSettings>(panel);
 		settings.menuMoveBtn = MoveBtn(settings.transform);
-		settings.btnSound = Sprite(settings.transform, "btnSound", "Picto_Sfx");
-		settings.btnMusic = Sprite(settings.transform, "btnMusic", "Picto_Music");
-		settings.btnVibration = Sprite(settings.transform, "btnVibration", "Picto_Vibration");
-		foreach (UISprite s in new[] { settings.btnSound, settings.btnMusic, settings.btnVibration }) s.gameObject.AddComponent<BoxCollider>();
-		Wire(settings, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG");
+		Settings(settings);
 
 		MenuShop shop = menu.menuShop = Panel<MenuShop>(panel);
 		shop.menuMoveBtn = MoveBtn(shop.transform);

@@ -79,6 +79,7 @@ public class SupportTests : GameTest {
 		Assert.Equal(2, save.upgradeHeart);
 		Assert.Equal(5000, save.totalGold);
 		Assert.True(save.noFirstGame);
+		Assert.DoesNotContain("saveDataForCloud", output.ToString());
 		Restart("Menu");
 		Assert.Equal(9, SaveManager.Instance.levelUnlock);
 	}
