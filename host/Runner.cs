@@ -28,7 +28,7 @@ public static class Runner {
 	public static bool Send(string objectName, string method) {
 		GameObject go = Engine.Find(objectName);
 		if (go == null) { Console.WriteLine("no object named " + objectName); return false; }
-		go.SendMessage(method);
+		go.SendMessage(method, SendMessageOptions.RequireReceiver);
 		return true;
 	}
 

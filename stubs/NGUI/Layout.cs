@@ -30,7 +30,7 @@ public class UICamera : MonoBehaviour {
 }
 
 public class UIDrawCall : MonoBehaviour {
-	public enum Clipping { None = 0, HardClip = 1, AlphaClip = 2, SoftClip = 3 }
+	public enum Clipping { None = 0, SoftClip = 3 }
 }
 
 public class UIPanel : MonoBehaviour {

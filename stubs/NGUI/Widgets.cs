@@ -19,7 +19,7 @@ public class UIWidget : MonoBehaviour {
 }
 
 public class UISprite : UIWidget {
-	public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+	public enum Type { Simple = 0, Tiled = 2 }
 	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName = "";
 	[SerializeField] float mFillAmount = 1f;
@@ -28,9 +28,7 @@ public class UISprite : UIWidget {
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp(value, 0f, 1f); } }
 }
-public class UISlicedSprite : UISprite {
-	public override Type type { get { return Type.Sliced; } }
-}
+public class UISlicedSprite : UISprite { }
 
 public class UILabel : UIWidget {
 	[SerializeField] string mText = "";

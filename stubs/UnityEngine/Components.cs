@@ -91,7 +91,7 @@ public sealed class Mesh : Object {
 	public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; }
 }
 
-public sealed class GUILayoutOption { internal float width; }
+public sealed class GUILayoutOption { }
 /// <summary>No window draws here: a slider returns its value, kept within its range.</summary>
 public sealed class GUILayout {
 	public static void BeginArea(Rect screenRect) { }
@@ -99,7 +99,7 @@ public sealed class GUILayout {
 	public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) {
 		return Mathf.Clamp(value, Math.Min(leftValue, rightValue), Math.Max(leftValue, rightValue));
 	}
-	public static GUILayoutOption Width(float width) { return new GUILayoutOption { width = width }; }
+	public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 }
 public class GUI {
 	public static GUISkin skin { get; set; }
@@ -115,7 +115,7 @@ public sealed class Resources {
 }
 public sealed class RenderSettings { public static Color ambientLight { get; set; } }
 
-public enum SystemLanguage { English = 10, French = 14, Unknown = 43 }
+public enum SystemLanguage { }
 
 [AttributeUsage(AttributeTargets.Class)]
 public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

@@ -18,7 +18,6 @@ public static class Engine {
 	internal static string pendingScene;
 	public static string scene { get; private set; }
 	public static bool quit { get; internal set; }
-	public static int errors { get; private set; }
 	internal static event Action Frame;
 
 	/// <summary>Forgets every object and scene state; the registered builders stay.</summary>
@@ -27,7 +26,7 @@ public static class Engine {
 		foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 		UIRoot.list.Clear();
 		objects.Clear(); doomed.Clear(); coroutines.Clear();
-		pendingScene = null; scene = null; quit = false; errors = 0; suspended = 0; fixedLeft = 0;
+		pendingScene = null; scene = null; quit = false; suspended = 0; fixedLeft = 0;
 		Time.Reset(); Input.Reset(); Physics.Reset(); PlayerPrefs.Reset(); Application.Reset(); Frame = null;
 	}
 
@@ -253,7 +252,6 @@ public static class Engine {
 		catch (TargetInvocationException e) { Report(e.InnerException, target, m.Name); return null; }
 	}
 	internal static void Report(Exception e, Object target, string where) {
-		errors++;
 		string frame = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
 		Debug.LogError(e.GetType().Name + ": " + e.Message + " (" + target.name + "." + where + ") " + frame);
 	}
@@ -348,7 +346,7 @@ public static class Engine {
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map));
 	}
-	/// <summary>As the engine's loader does, serialized lists, arrays, strings and plain classes are never null.</summary>
+	/// <summary>As the engine's loader does, serialized lists, arrays and strings are never null.</summary>
 	internal static void Defaults(Component c) {
 		for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
@@ -357,7 +355,6 @@ public static class Engine {
 				if (ft == typeof(string)) f.SetValue(c, "");
 				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
 			}
 	}
 	static bool Serialized(FieldInfo f) {

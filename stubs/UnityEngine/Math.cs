@@ -56,7 +56,7 @@ public struct Vector4 {
 
 public struct Quaternion {
 	public float x, y, z, w;
-	public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+	internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
 	static Quaternion Axis(Vector3 axis, float degrees) {
@@ -122,7 +122,6 @@ public struct Quaternion {
 public struct Color {
 	public float r, g, b, a;
 	public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 	public static Color black { get { return new Color(0, 0, 0, 1); } }
 	public static Color white { get { return new Color(1, 1, 1, 1); } }
 }
@@ -149,7 +148,6 @@ public struct Bounds {
 	public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
 	public Vector3 center { get { return _center; } set { _center = value; } }
 	public Vector3 extents { get { return _extents; } set { _extents = value; } }
-	public Vector3 size { get { return _extents * 2f; } }
 	public Vector3 min { get { return _center - _extents; } set { SetMinMax(value, max); } }
 	public Vector3 max { get { return _center + _extents; } set { SetMinMax(min, value); } }
 	void SetMinMax(Vector3 lo, Vector3 hi) { _extents = (hi - lo) * 0.5f; _center = lo + _extents; }

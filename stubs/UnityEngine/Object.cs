@@ -68,7 +68,6 @@ public sealed class GameObject : Object {
 		components.Add(_transform);
 		Engine.Register(this);
 	}
-	public GameObject() : this("New Game Object") { }
 
 	public Transform transform { get { return _transform; } }
 	public int layer { get; set; }
@@ -87,10 +86,6 @@ public sealed class GameObject : Object {
 	public T GetComponent<T>() {
 		foreach (Component c in components) if (c is T && !c.destroyed) return (T)(object)c;
 		return default(T);
-	}
-	public Component GetComponent(Type type) {
-		foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-		return null;
 	}
 	public T GetComponentInChildren<T>() {
 		foreach (T t in GetComponentsInChildren<T>(false)) return t;
@@ -124,7 +119,6 @@ public sealed class GameObject : Object {
 	public void SendMessage(string methodName, SendMessageOptions options) {
 		Engine.Send(this, methodName, null, false, options);
 	}
-	public void SendMessage(string methodName) { SendMessage(methodName, SendMessageOptions.RequireReceiver); }
 	public void BroadcastMessage(string methodName, SendMessageOptions options) {
 		bool any = false;
 		foreach (GameObject go in Engine.Subtree(this))
@@ -144,14 +138,12 @@ public class Component : Object {
 	public GameObject gameObject { get { return _gameObject; } }
 	public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 	public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-	public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 	public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 	public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
 	public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 	public void SendMessage(string methodName, object value, SendMessageOptions options) {
 		_gameObject.SendMessage(methodName, value, options);
 	}
-	public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
 	public void BroadcastMessage(string methodName, SendMessageOptions options) {
 		_gameObject.BroadcastMessage(methodName, options);
 	}
@@ -208,7 +200,6 @@ public class Transform : Component, IEnumerable {
 	public Vector3 lossyScale {
 		get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
 	}
-	public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 	public Transform parent {
 		get { return _parent; }

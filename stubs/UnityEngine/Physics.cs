@@ -23,13 +23,12 @@ public class BoxCollider : Collider {
 	}
 }
 
-public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
 [Flags]
-public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
+public enum RigidbodyConstraints { FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32 }
 
 public class Rigidbody : Component {
 	public Vector3 velocity { get; set; }
-	public Vector3 angularVelocity { get; set; }
 	public float mass { get; set; } = 1f;
 	public bool useGravity { get; set; } = true;
 	public bool isKinematic { get; set; }
@@ -37,25 +36,23 @@ public class Rigidbody : Component {
 	public void AddForce(Vector3 force, ForceMode mode) {
 		switch (mode) {
 		case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-		case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
 		case ForceMode.Impulse: velocity += force / mass; break;
 		default: velocity += force; break;
 		}
 	}
 	public void AddRelativeForce(Vector3 force) { AddRelativeForce(force, ForceMode.Force); }
 	public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.rotation * force, mode); }
-	public void AddRelativeTorque(Vector3 torque) { angularVelocity += transform.rotation * torque * (Time.fixedDeltaTime / mass); }
+	/// <summary>Boxes do not rotate here, so a spin changes nothing.</summary>
+	public void AddRelativeTorque(Vector3 torque) { }
 }
 
 public struct ContactPoint {
-	public Vector3 point { get; internal set; }
 	public Vector3 normal { get; internal set; }
 }
 
 public class Collision {
 	public GameObject gameObject { get; internal set; }
 	public Transform transform { get { return gameObject.transform; } }
-	public Collider collider { get; internal set; }
 	public ContactPoint[] contacts { get; internal set; }
 }
 
@@ -105,8 +102,6 @@ public static class Physics {
 			if (r.isKinematic) continue;
 			if (r.useGravity) r.velocity += gravity * dt;
 			Vector3 v = r.velocity;
-			if ((r.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
-			if ((r.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
 			if ((r.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
 			r.velocity = v;
 			r.transform.position += v * dt;
@@ -174,7 +169,7 @@ public static class Physics {
 	/// <summary>Sent to the body's object, or to the collider's own when it has no body; the collision names the other collider's object.</summary>
 	static void Collide(Collider self, Rigidbody body, Collider other, Vector3 normal, string message) {
 		if (self.destroyed || other.destroyed) return;
-		Collision c = new Collision { gameObject = other.gameObject, collider = other, contacts = new[] { new ContactPoint { normal = normal, point = self.bounds.center } } };
+		Collision c = new Collision { gameObject = other.gameObject, contacts = new[] { new ContactPoint { normal = normal } } };
 		Engine.Send(body != null ? body.gameObject : self.gameObject, message, c, true, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -30,7 +30,7 @@ public static class Time {
 	}
 }
 
-public enum KeyCode { None = 0, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274 }
+public enum KeyCode { Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274 }
 
 public struct Touch {
 	public Vector2 position { get; set; }
@@ -67,7 +67,7 @@ public static class Screen {
 	public static int height { get; set; } = 960;
 }
 
-public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsWebPlayer = 5, WindowsEditor = 7, LinuxPlayer = 13 }
+public enum RuntimePlatform { WindowsPlayer = 2, WindowsWebPlayer = 5, WindowsEditor = 7, LinuxPlayer = 13 }
 
 public class AsyncOperation {
 	internal string scene;
@@ -129,7 +129,6 @@ public static class PlayerPrefs {
 		int v;
 		return Values.TryGetValue(key, out v) ? v : defaultValue;
 	}
-	public static int GetInt(string key) { return GetInt(key, 0); }
 	public static void Save() {
 		List<string> lines = new List<string>();
 		foreach (KeyValuePair<string, int> kv in Values) lines.Add(kv.Key + "\t" + kv.Value);
