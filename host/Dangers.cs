@@ -9,7 +9,7 @@ public static partial class Scenes {
 	public const int LayerEnemy = 10;
 
 	static TypePfDanger Danger(GameObject pf, TypeDanger type, float before, float after, float width, int difficulty, int levelMin = 0) {
-		return new TypePfDanger { pf = pf, type = type, widthBefore = before, widthAfter = after, width = width, height = 100f, difficulty = difficulty, levelMin = levelMin };
+		return new TypePfDanger { pf = pf, type = type, widthBefore = before, widthAfter = after, width = width, height = 200f, difficulty = difficulty, levelMin = levelMin };
 	}
 
 	/// <summary>A runner enemy: solid feet on the root body, and the hit box tagged Enemy two levels down.</summary>

@@ -212,7 +212,7 @@ public static partial class Scenes {
 		gm.pfChest = Done(chest.gameObject);
 		GameObject cloud = Obj("Cloud");
 		cloud.AddComponent<Obstacle>();
-		Box(cloud, false, 120f, 60f);
+		Box(cloud, true, 120f, 60f);
 		gm.pfCloud = Done(cloud);
 		Fish fish = Pickup<Fish>("Fish", 60f, 60f).GetComponent<Fish>();
 		fish.spriteAnim = Anim(fish.transform, "FishSprite", items);

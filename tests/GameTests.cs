@@ -11,6 +11,8 @@ public abstract class RunTest : GameTest {
 
 	/// <summary>The scene's dangers, pooled by the GameManager whether the course draws them or not.</summary>
 	protected List<TypePfDanger> kinds;
+	/// <summary>The seed of the run's random course.</summary>
+	protected int seed = 1;
 
 	/// <summary>A run of that mode and level; its course holds no dangers unless asked.</summary>
 	protected void Run(Mode mode, int level, params (string, int)[] saved) { Run(mode, level, false, saved); }
@@ -18,7 +20,7 @@ public abstract class RunTest : GameTest {
 		Saved(saved);
 		Scenes.mode = mode;
 		Scenes.level = level;
-		UnityEngine.Random.InitState(1);
+		UnityEngine.Random.InitState(seed);
 		Start("Game");
 		kinds = new List<TypePfDanger>(GameManager.Instance.listPfDanger);
 		if (!dangers) GameManager.Instance.listPfDanger.Clear();
@@ -109,7 +111,10 @@ public class GameTests : RunTest {
 
 	[Fact]
 	public void HolesCostALifeAndPutTheRunnerBackAndTheLastEndsTheRunWithResults() {
+		seed = 87;
 		Run(Mode.Survival, 0);
+		Wait(1f);
+		AtRunner(gm.pfCoin);
 		Assert.True(Until(() => player.nbLife == 1, 30f));
 		Wait(0.5f);
 		Assert.Equal("Life_Picto_Heart_empty", Find("Heart1").GetComponent<UISprite>().spriteName);
@@ -152,6 +157,25 @@ public class GameTests : RunTest {
 		Wait(0.1f);
 		Assert.Equal(2, player.nbLife);
 		Assert.Equal("Life_Picto_Heart", Find("Heart1").GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
+	public void OnlyCoinsThatTheRunnerTouchesAreCollected() {
+		Run(Mode.Story, 1, true);
+		int touched = 0;
+		for (float t = 0; t < 20f && player.nbLife > 0; t += Runner.Frame) {
+			Dictionary<GameObject, Vector3> before = new Dictionary<GameObject, Vector3>();
+			foreach (Transform c in gm.transCoins) if (c.gameObject.activeSelf && c.GetComponent<Coin>() != null) before[c.gameObject] = c.localPosition;
+			int coins = gm.nbCoins;
+			Wait(Runner.Frame);
+			Vector3 at = gm.transCoins.InverseTransformPoint(player.myCollider.bounds.center);
+			int near = 0;
+			foreach (var c in before)
+				if (!c.Key.activeSelf && System.Math.Abs(c.Value.x - at.x) < 100f && System.Math.Abs(c.Value.y - at.y) < 150f) near++;
+			Assert.True(gm.nbCoins - coins <= near, "coins from nowhere at " + t);
+			touched += near;
+		}
+		Assert.True(touched > 0);
 	}
 
 	[Fact]

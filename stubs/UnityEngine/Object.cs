@@ -185,13 +185,17 @@ public class Transform : Component, IEnumerable {
 	Quaternion _localRotation = Quaternion.identity;
 	Vector3 _localScale = Vector3.one;
 
-	public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
+	/// <summary>As in the engine, a position that is not a number is not taken.</summary>
+	public Vector3 localPosition {
+		get { return _localPosition; }
+		set { if (!float.IsNaN(value.x) && !float.IsNaN(value.y) && !float.IsNaN(value.z)) _localPosition = value; }
+	}
 	public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 	public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 
 	public Vector3 position {
 		get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
-		set { _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
+		set { localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
 	}
 	public Quaternion rotation {
 		get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }

@@ -123,13 +123,13 @@ public static class Physics {
 				float oy = Math.Min(ba.max.y, bb.max.y) - Math.Max(ba.min.y, bb.min.y);
 				var pair = (a, b);
 				if (a.isTrigger || b.isTrigger) {
-					if (ox <= 0 || oy <= 0) continue;
+					if (!(ox > 0 && oy > 0)) continue;
 					nowTriggers.Add(pair);
 					if (!triggers.Contains(pair)) events.Add(() => { Trigger(a, ra, b); Trigger(b, rb, a); });
 					continue;
 				}
 				if (!Dynamic(ra) && !Dynamic(rb)) continue;
-				if (ox < -Touch || oy < -Touch) continue;
+				if (!(ox >= -Touch && oy >= -Touch)) continue;
 				// The normal points from b towards a, along the axis of least overlap.
 				Vector3 n = ox < oy
 					? new Vector3(ba.center.x >= bb.center.x ? 1f : -1f, 0f, 0f)
