@@ -59,7 +59,9 @@ public static partial class Scenes {
 		boss.gameObject.AddComponent<Rigidbody>().useGravity = false;
 		GameObject hit = Obj("Hit", boss.transform);
 		hit.tag = "Boss";
-		Box(hit, true, 200f, 200f);
+		BoxCollider reach = Box(hit, true, 200f, 200f);
+		// Boss 1's lunge stops 200 short of the runner: its hit box reaches that far ahead (the boss is turned to face left).
+		if (id == 1) { reach.size = new Vector3(400f, 200f, 1f); reach.center = new Vector3(100f, 0f, 0f); }
 		boss.boss = Anim(boss.transform, "Body", atlas);
 		boss.eyePivot = Obj("EyePivot", boss.transform).AddComponent<UIMagmaTransformAnimation>();
 		boss.eyePivot.atlasAnim = pivotAtlas;

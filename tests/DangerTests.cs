@@ -171,14 +171,17 @@ public class DangerTests : RunTest {
 	}
 
 	[Fact]
-	public void TheBossKeepsPaceLosesALifeToEachSlideAndItsDeathWinsTheRun() {
-		Run(Mode.Story, 19, true);
+	public void TheBossKeepsPaceHurtsWithItsLungeLosesALifeToEachSlideAndItsDeathWinsTheRun() {
+		Run(Mode.Story, 19, ("upgradeHeart", 2));
 		Boss boss = gm.boss;
 		Assert.NotNull(boss);
 		Assert.Equal(1, boss.idBoss);
 		Assert.True(Find("BossLife2").GetComponent<UISprite>().enabled);
 		Wait(2f);
 		Assert.True(boss.transform.localPosition.x > PlayerX);
+		boss.attack();
+		Assert.True(Until(() => player.nbLife == 3, 3f));
+		Wait(1f);
 		for (int life = 2; life >= 0; life--) {
 			player.down(0.5f, true, false);
 			boss.transform.localPosition = new Vector3(PlayerX, player.transform.localPosition.y + player.rig.transform.localPosition.y + 60f, 0f);
