@@ -130,20 +130,24 @@ public static partial class Scenes {
 		piranhaRoot.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		Transform water = Obj("Water", piranha.transform).transform;
 		water.localPosition = new Vector3(0f, -300f, 0f);
-		piranha.sprPiranha = Anim(water, "Fish", atlas);
+		// The fish is the root's own child: its leap peaks 200 above the root (Pirahna.setHeight).
+		piranha.sprPiranha = Anim(piranha.transform, "Fish", atlas);
 		piranha.piranha = piranha.sprPiranha.gameObject;
+		piranha.piranha.transform.localPosition = water.localPosition;
 		piranha.bc = Box(piranha.piranha, true, 60f, 60f);
 		piranha.piranha.tag = "Untagged";
 		piranha.splash = Anim(water, "Splash", atlas);
 		Done(piranha.gameObject);
 
 		Obstacle lianaRoot = Obj("Liana").AddComponent<Obstacle>();
-		lianaRoot.noDetect = true;
+		lianaRoot.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		Liana liana = Child<Liana>(lianaRoot.transform, "Vine");
 		liana.transform.localPosition = new Vector3(0f, 500f, 0f);
 		liana.start = Sprite(liana.transform, "Start", "Liana_Start");
 		liana.tentacle = Anim(liana.transform, "Tentacle", atlas);
 		liana.liana = Sprite(liana.transform, "Rope", "Liana");
+		// The rope hangs from the vine's pivot down to the ground, and its touch reaches the root's Obstacle.
+		Box(liana.liana.gameObject, true, 40f, 500f).center = new Vector3(0f, -250f, 0f);
 		liana.tweenRotate = Tween<TweenRotation>(liana.gameObject, liana.gameObject, "OnEndSwing", 1f);
 		liana.tweenRotate.from = new Vector3(0f, 0f, -30f);
 		liana.tweenRotate.to = new Vector3(0f, 0f, 30f);

@@ -76,10 +76,11 @@ public class DangerTests : RunTest {
 	}
 
 	[Fact]
-	public void APiranhaJumpsWhenNearAndASlideKillsIt() {
+	public void APiranhaJumpsWhenNearBitesAndASlideKillsIt() {
 		Pirahna piranha = Ahead<Pirahna>("Piranha", 900f);
 		float rest = piranha.piranha.transform.localPosition.y;
 		Assert.True(Until(() => piranha.piranha.transform.localPosition.y > rest + 50f, 5f));
+		Assert.True(Until(() => player.nbLife == 1, 3f));
 		piranha.piranha.transform.localPosition = new Vector3(0f, 300f, -10f);
 		piranha.dead(true);
 		Assert.False(piranha.bc.enabled);
@@ -87,12 +88,13 @@ public class DangerTests : RunTest {
 	}
 
 	[Fact]
-	public void ALianaSwingsAndAValetRisesAndFalls() {
+	public void ALianaSwingsAndHurtsAndAValetRisesAndFalls() {
 		Liana liana = Ahead<Obstacle>("Liana", 500f).GetComponentInChildren<Liana>();
 		Assert.True(Until(() => liana.tweenRotate.enabled, 3f));
 		Wait(0.25f);
 		Assert.NotEqual(Quaternion.identity, liana.transform.localRotation);
 		Assert.True(liana.liana.enabled);
+		Assert.True(Until(() => player.nbLife == 1, 2f));
 
 		Valet valet = Ahead<Valet>("Valet", 600f);
 		float y = valet.transform.localPosition.y;
