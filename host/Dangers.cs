@@ -70,10 +70,15 @@ public static partial class Scenes {
 		return Done(boss.gameObject);
 	}
 
-	/// <summary>A tutorial step: markers named like the prefabs they stand for.</summary>
-	static PatternObstacle Step(string name, bool forHole, params GameObject[] markers) {
+	/// <summary>A tutorial step: markers named like the prefabs they stand for; a hole step's child "Hole" is as wide as its gap.</summary>
+	static PatternObstacle Step(string name, float hole, params GameObject[] markers) {
 		PatternObstacle step = Obj(name).AddComponent<PatternObstacle>();
-		step.forHole = forHole;
+		step.forHole = hole > 0f;
+		if (step.forHole) {
+			GameObject gap = Obj("Hole", step.transform);
+			gap.transform.localScale = new Vector3(hole, 1f, 1f);
+			step.listPlatforms.Add(gap);
+		}
 		float x = -300f;
 		foreach (GameObject m in markers) {
 			GameObject g = Obj(m.name, step.transform);
@@ -198,10 +203,11 @@ public static partial class Scenes {
 		mine.spriteAnim = Anim(mine.transform, "Jaws", atlas);
 		gm.pfMine = Done(mine.gameObject);
 
-		gm.listTutoLevel1.Add(Step("TutoJump", true, gm.pfWaitJump));
-		gm.listTutoLevel1.Add(Step("TutoSlide", false, gm.pfYesJump, gm.pfWaitSlide));
-		gm.listTutoLevel1.Add(Step("TutoWait", false, gm.pfYesSlide, gm.pfWaitALittle));
-		gm.listTutoLevel1.Add(Step("TutoFree", false, gm.pfNoBonus));
+		// The first step is placed on ground: a hole step's markers stand at its gap, which the first segment would hold twice.
+		gm.listTutoLevel1.Add(Step("TutoSlide", 0f, gm.pfWaitSlide));
+		gm.listTutoLevel1.Add(Step("TutoJump", 200f, gm.pfYesSlide, gm.pfWaitJump));
+		gm.listTutoLevel1.Add(Step("TutoWait", 0f, gm.pfYesJump, gm.pfWaitALittle));
+		gm.listTutoLevel1.Add(Step("TutoFree", 0f, gm.pfNoBonus));
 	}
 }
 }

@@ -196,16 +196,36 @@ public class DangerTests : RunTest {
 	}
 
 	[Fact]
-	public void TheTutorialFreezesAtItsMarkersUntilThePlayerJumpsAndEndsAt1000() {
+	public void TheTutorialFreezesForASlideThenForOneJumpAtItsHoleAndEndsAtTheChest() {
 		Run(Mode.Story, 0, true);
 		Assert.Equal("Jump_Off", Find("sprJumpOff").GetComponent<UISprite>().spriteName);
 		Assert.True(Until(() => Time.timeScale == 0f, 15f));
 		float x = PlayerX;
 		Wait(1f);
 		Assert.Equal(x, PlayerX);
+		Runner.Touch(1100f, 300f, 0.2f);
+		Assert.Equal(Player.State.Slide, player.state);
+		Assert.True(Until(() => Time.timeScale == 0f, 15f));
+		Assert.True(Shown("goTutoJump"));
+		float edge = float.MaxValue, next = float.MaxValue;
+		foreach (Transform t in gm.transPattern) {
+			if (!t.gameObject.activeSelf || t.localPosition.x < PlayerX) continue;
+			if (t.name.StartsWith("Closing")) edge = System.Math.Min(edge, t.localPosition.x + t.localScale.x);
+			if (t.name.StartsWith("Opening")) next = System.Math.Min(next, t.localPosition.x);
+		}
+		Assert.InRange(next - edge, 199f, 201f);
+		Wait(1f);
 		Runner.Touch(100f, 300f, 1.5f);
-		Assert.True(Time.timeScale > 0f);
-		Assert.True(Until(() => gm.state != GameManager.GameState.Game || Time.timeScale == 0f, 30f));
+		int asked = 0;
+		bool shown = true;
+		Assert.True(Until(() => {
+			if (Shown("goTutoJump") && !shown) asked++;
+			shown = Shown("goTutoJump");
+			return gm.state != GameManager.GameState.Game;
+		}, 30f));
+		Assert.Equal(0, asked);
+		Assert.Equal(2, player.nbLife);
+		Assert.Equal(GameManager.GameState.WaitEnd, gm.state);
 	}
 
 	[Fact]
