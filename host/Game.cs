@@ -204,8 +204,12 @@ public static partial class Scenes {
 		Coin coin = Pickup<Coin>("Coin", 40f, 40f).GetComponent<Coin>();
 		coin.spriteAnim = Anim(coin.transform, "Spin", items);
 		gm.pfCoin = Done(coin.gameObject);
-		gm.pfLife = Done(Pickup<Life>("Life", 40f, 40f));
-		gm.pfBonus = Done(Pickup<BonusGame>("Bonus", 50f, 50f));
+		GameObject life = Pickup<Life>("Life", 40f, 40f);
+		Sprite(life.transform, "Heart", "Life_Picto_Heart");
+		gm.pfLife = Done(life);
+		GameObject bonus = Pickup<BonusGame>("Bonus", 50f, 50f);
+		Sprite(bonus.transform, "Box", "Bonus");
+		gm.pfBonus = Done(bonus);
 		gm.pfBonus.GetComponent<BonusGame>().type = TypeBonus.None;
 		Chest chest = Pickup<Chest>("Chest", 80f, 400f).GetComponent<Chest>();
 		chest.col = chest.GetComponent<Collider>();

@@ -158,9 +158,11 @@ public static partial class Scenes {
 
 	static void Intro() {
 		Managers();
-		Transform cam = UI();
-		TellUsStory story = Obj("TellUsStory").AddComponent<TellUsStory>();
-		story.camera = cam.GetComponent<Camera>();
+		UI();
+		// The story's own camera: TellUsStory moves its transform along the path and zooms it.
+		Camera eye = Obj("TellUsStory").AddComponent<Camera>();
+		TellUsStory story = eye.gameObject.AddComponent<TellUsStory>();
+		story.camera = eye;
 		Transform path = Obj("Path").transform;
 		for (int i = 0; i < 3; i++) {
 			TellUsStory.PtStory pt = new TellUsStory.PtStory();

@@ -286,9 +286,11 @@ public class MenuTests : GameTest {
 	public void IntroWalksItsPointsThenGoesToTheGameAndEscapeSkips() {
 		Start("Intro");
 		Camera cam = Find("TellUsStory").GetComponent<TellUsStory>().camera;
+		Vector3 start = cam.transform.position;
 		Wait(2f);
 		Assert.Equal("Intro", Engine.scene);
 		Assert.True(cam.orthographicSize < 2f);
+		Assert.True((cam.transform.position - start).magnitude > 0.5f);
 		Wait(20f);
 		Assert.Equal(Manager.TypeTransition.ToGame, Manager.Instance.transition);
 
