@@ -73,6 +73,8 @@ public static partial class Scenes {
 		// The bonus list and the forge scroll in clipped panels, a window of 600 x 500 on content taller than it.
 		shop.goShop = Child<UIDraggablePanel>(shop.transform, "goShop");
 		shop.goForge = Child<UIDraggablePanel>(shop.transform, "goForge");
+		// MenuShop keeps the hidden page at x = 2000.
+		shop.goForge.transform.localPosition = new Vector3(2000f, 0f, 0f);
 		foreach (UIDraggablePanel p in new[] { shop.goShop, shop.goForge }) {
 			UIPanel clip = p.gameObject.AddComponent<UIPanel>();
 			clip.clipping = UIDrawCall.Clipping.SoftClip;

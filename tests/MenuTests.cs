@@ -231,6 +231,8 @@ public class MenuTests : GameTest {
 	public void ShopPagesToTheForgeAndHomeReturns() {
 		Menu();
 		MenuShop shop = Shop();
+		Assert.True(shop.btnRight.gameObject.activeInHierarchy);
+		Assert.False(shop.btnLeft.gameObject.activeInHierarchy);
 		Send("MenuShop", "OnRight");
 		Wait(1.5f);
 		Assert.Equal(TextManager.translate["res_forge"], shop.labelTitle.text);
