@@ -172,6 +172,9 @@ public static partial class Scenes {
 		Wire(goodJob, "", "tweenBG=OnFinishAlpha", "tweenBoxGold=OnFinishMoveGold", "tweenScoreGold=OnFinishAppearGold",
 			"tweenBoxLives=OnFinishMoveLives", "tweenScoreLives=OnFinishAppearLives", "tweenBoxDistance=OnFinishMoveDistance",
 			"tweenScoreDistance=OnFinishAppearDistance", "tweenTitle=OnFinishMoveTitle", "tweenBtnHome=OnFinishAppearBtn");
+		goodJob.btnNext.transform.parent = goodJob.tweenBtnPlay.transform;
+		foreach (Component c in new Component[] { goodJob.labelNbLifes, goodJob.heart }) c.transform.parent = goodJob.lineLives.transform;
+		foreach (Component c in new Component[] { goodJob.labelDistance, goodJob.clock }) c.transform.parent = goodJob.lineDistance.transform;
 		EndGame end = menus.panelEndGame = Panel<EndGame>(cam);
 		Wire(end, "OnEndAppear");
 		ManagerPause pause = menus.managerPause = Panel<ManagerPause>(cam);

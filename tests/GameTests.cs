@@ -125,6 +125,10 @@ public class GameTests : RunTest {
 		Wait(3f);
 		Assert.Equal("" + gm.nbCoins, results.labelNbCoins.text);
 		Assert.Equal("0", results.labelNbLifes.text);
+		Assert.False(Shown("labelNbLifes"));
+		Assert.True(Shown("labelDistance"));
+		Assert.False(Shown("btnNext"));
+		Assert.True(Shown("btnRetry"));
 		Assert.True(gm.nbCoins > 0);
 		Assert.Equal(gm.nbCoins, SaveManager.Instance.currentGold);
 		Assert.Equal(gm.distancePlayer, SaveManager.Instance.totalDistance);
@@ -246,6 +250,8 @@ public class GameTests : RunTest {
 		Assert.True(Shown("MenuGoodJob"));
 		Assert.Equal(4, SaveManager.Instance.levelUnlock);
 		Assert.Equal(1, Count("[plugin] track /game/story/3/win"));
+		Assert.True(Shown("btnNext"));
+		Assert.False(Shown("labelDistance"));
 		Send("MenuGoodJob", "OnNext");
 		Assert.Equal(4, Manager.Instance.level);
 		Assert.Equal(Manager.TypeTransition.ToGame, Manager.Instance.transition);
