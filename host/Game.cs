@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 namespace Host {
@@ -160,9 +161,14 @@ public static partial class Scenes {
 		ui.tsSlide = Tween<TweenScale>(Obj("Slide", ui.transform), null, "");
 		ui.handSpr = Tween<TweenPosition>(Sprite(ui.transform, "Hand", "Hand").gameObject, ui.gameObject, "OnEndMoveHand", 1f);
 		Wire(ui, "");
-		foreach (UIImageButton b in new[] { ui.btnShield, ui.btnSlow, ui.btnSquirrel, ui.btnFish }) b.transform.parent = Obj("go" + b.name.Substring(3), ui.transform).transform;
-		ui.goShield = ui.btnShield.transform.parent.gameObject; ui.goSlow = ui.btnSlow.transform.parent.gameObject;
-		ui.goSquirrel = ui.btnSquirrel.transform.parent.gameObject; ui.goFish = ui.btnFish.transform.parent.gameObject;
+		// Each bought bonus's button, count and icon sit under the go* object that ManagerUI shows or hides.
+		foreach (string kind in new[] { "Shield", "Slow", "Squirrel", "Fish", "2ndLuck" }) {
+			Transform go = ((GameObject)typeof(ManagerUI).GetField("go" + kind).GetValue(ui)).transform;
+			foreach (string part in new[] { "btn", "label", "spr" }) {
+				FieldInfo f = typeof(ManagerUI).GetField(part + kind);
+				if (f != null) ((Component)f.GetValue(ui)).transform.parent = go;
+			}
+		}
 		ui.labelDistance.transform.parent = ui.goDistance.transform;
 
 		GameMenuManager menus = Obj("GameMenuManager", cam).AddComponent<GameMenuManager>();

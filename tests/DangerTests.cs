@@ -152,7 +152,10 @@ public class DangerTests : RunTest {
 		Run(Mode.Survival, 0, ("bonusShield", 1));
 		Wait(0.5f);
 		Assert.True(Shown("btnShield"));
+		Assert.True(Shown("labelShield"));
 		Assert.False(Shown("btnSlow"));
+		Assert.False(Shown("labelSlow"));
+		Assert.False(Shown("spr2ndLuck"));
 		ManagerUI ui = ManagerUI.Instance;
 		Send("ManagerUI", "OnShield");
 		Assert.True(player.leafShield.gameObject.activeSelf);
