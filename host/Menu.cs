@@ -82,7 +82,6 @@ public static partial class Scenes {
 		}
 		shop.grid = Child<UIGrid>(shop.goShop.transform, "grid");
 		shop.grid.cellHeight = 160f;
-		shop.grid.maxPerLine = 1;
 		shop.grid.transform.localPosition = new Vector3(0f, 175f, 0f);
 		foreach (string item in new[] { "SecondLuck", "Shield", "Slow", "Squirrel", "Fish", "UpgradeBonus", "All" }) {
 			GameObject go = Obj("item" + item, shop.grid.transform);

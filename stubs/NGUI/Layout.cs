@@ -56,18 +56,15 @@ public class UIPanel : MonoBehaviour {
 	}
 }
 
-/// <summary>Lays its active children in rows of maxPerLine cells (0: one row), top-left first.</summary>
+/// <summary>Lays its active children in one column, cellHeight apart, top first.</summary>
 public class UIGrid : MonoBehaviour {
-	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public int maxPerLine;
 	public bool repositionNow;
 	public void Reposition() {
 		int i = 0;
 		foreach (Transform child in transform) {
 			if (!child.gameObject.activeSelf) continue;
-			int x = maxPerLine > 0 ? i % maxPerLine : i, y = maxPerLine > 0 ? i / maxPerLine : 0;
-			child.localPosition = new Vector3(x * cellWidth, -y * cellHeight, child.localPosition.z);
+			child.localPosition = new Vector3(0f, -i * cellHeight, child.localPosition.z);
 			i++;
 		}
 	}

@@ -1,33 +1,28 @@
 // Stand-in for the UI toolkit's tweens (NGUI, global namespace), written from its callers: a tween
-// moves its value from `from` to `to` over `duration` after `delay`, then sends callWhenFinished
+// moves its value from `from` to `to` over `duration` of real time, then sends callWhenFinished
 // to eventReceiver with itself as the argument and switches off.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
 	public float duration = 1f;
-	public float delay;
-	public bool ignoreTimeScale = true;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
-	float factor, waited;
+	float factor;
 	bool forward = true;
 
 	/// <summary>Plays from the current point towards the end of that direction.</summary>
 	public void Play(bool forward) {
 		this.forward = forward;
-		waited = 0f;
 		enabled = true;
 	}
 	/// <summary>Goes back to the start of the current direction.</summary>
 	public void Reset() {
 		factor = forward ? 0f : 1f;
-		waited = 0f;
 		Sample(factor);
 	}
 
 	void Update() {
-		float dt = ignoreTimeScale ? Time.realDelta : Time.deltaTime;
-		if (waited < delay) { waited += dt; return; }
+		float dt = Time.realDelta;
 		factor += (duration > 0f ? dt / duration : 1f) * (forward ? 1f : -1f);
 		bool done = forward ? factor >= 1f : factor <= 0f;
 		if (done) factor = forward ? 1f : 0f;

@@ -11,7 +11,6 @@ public class Camera : Behaviour {
 	public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 	public Rect pixelRect {
 		get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
-		set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 	}
 	/// <summary>The first enabled camera of an active object tagged MainCamera.</summary>
 	public static Camera main {

@@ -29,16 +29,12 @@ public enum RigidbodyConstraints { FreezePositionZ = 8, FreezeRotationX = 16, Fr
 
 public class Rigidbody : Component {
 	public Vector3 velocity { get; set; }
-	public float mass { get; set; } = 1f;
 	public bool useGravity { get; set; } = true;
 	public bool isKinematic { get; set; }
 	public RigidbodyConstraints constraints { get; set; }
 	public void AddForce(Vector3 force, ForceMode mode) {
-		switch (mode) {
-		case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-		case ForceMode.Impulse: velocity += force / mass; break;
-		default: velocity += force; break;
-		}
+		// A body of mass 1: a force acts over one physics step, an impulse or velocity change at once.
+		velocity += mode == ForceMode.Force ? force * Time.fixedDeltaTime : force;
 	}
 	public void AddRelativeForce(Vector3 force) { AddRelativeForce(force, ForceMode.Force); }
 	public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.rotation * force, mode); }

@@ -12,7 +12,7 @@ public static class Time {
 	internal static int frameCount;
 	internal static float realDelta;
 	public static float deltaTime { get { return inFixed ? _fixed : _delta; } }
-	public static float fixedDeltaTime { get { return _fixed; } set { _fixed = value; } }
+	public static float fixedDeltaTime { get { return _fixed; } }
 	public static float timeScale { get { return _timeScale; } set { _timeScale = value; } }
 	public static float realtimeSinceStartup { get; private set; }
 	public static float time { get; private set; }
