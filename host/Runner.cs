@@ -25,9 +25,22 @@ public static class Runner {
 		for (int i = 0; i < frames && !Engine.quit; i++) Engine.Step(Frame);
 	}
 
+	/// <summary>
+	/// Sends the method to the object, as its button would: a method that a button sends goes
+	/// through only while a touch could reach one such button (active, with its collider on).
+	/// </summary>
 	public static bool Send(string objectName, string method) {
 		GameObject go = Engine.Find(objectName);
 		if (go == null) { Console.WriteLine("no object named " + objectName); return false; }
+		GameObject shut = null;
+		foreach (GameObject o in Engine.Objects()) {
+			ButtonMessage button = o.GetComponent<ButtonMessage>();
+			if (button == null || button.target != go || button.functionName != method) continue;
+			Collider touch = o.GetComponent<Collider>();
+			if (o.activeInHierarchy && touch != null && touch.enabled) { shut = null; break; }
+			if (shut == null) shut = o;
+		}
+		if (shut != null) { Console.WriteLine(shut.name + " does not respond"); return true; }
 		go.SendMessage(method, SendMessageOptions.RequireReceiver);
 		return true;
 	}

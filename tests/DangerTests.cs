@@ -148,7 +148,7 @@ public class DangerTests : RunTest {
 	}
 
 	[Fact]
-	public void BoughtBonusesShowAsButtonsUsableTwice() {
+	public void BoughtBonusesShowAsButtonsUsableTwiceThenNotResponding() {
 		Run(Mode.Survival, 0, ("bonusShield", 1));
 		Wait(0.5f);
 		Assert.True(Shown("btnShield"));
@@ -162,6 +162,9 @@ public class DangerTests : RunTest {
 		Assert.True(ui.btnShield.GetComponent<Collider>().enabled);
 		Send("ManagerUI", "OnShield");
 		Assert.False(ui.btnShield.GetComponent<Collider>().enabled);
+		Assert.Equal("X 0", ui.labelShield.text);
+		Send("ManagerUI", "OnShield");
+		Assert.Equal(1, Count("btnShield does not respond"));
 		Assert.Equal("X 0", ui.labelShield.text);
 	}
 

@@ -252,6 +252,7 @@ public class GameTests : RunTest {
 		Assert.Equal(1, Count("[plugin] track /game/story/3/win"));
 		Assert.True(Shown("btnNext"));
 		Assert.False(Shown("labelDistance"));
+		Wait(1.5f);
 		Send("MenuGoodJob", "OnNext");
 		Assert.Equal(4, Manager.Instance.level);
 		Assert.Equal(Manager.TypeTransition.ToGame, Manager.Instance.transition);

@@ -228,7 +228,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void ShopPagesToTheForgeAndHomeReturns() {
+	public void ShopPagesToTheForgeAndBackReturns() {
 		Menu();
 		MenuShop shop = Shop();
 		Assert.True(shop.btnRight.gameObject.activeInHierarchy);
@@ -240,7 +240,7 @@ public class MenuTests : GameTest {
 		Send("MenuShop", "OnLeft");
 		Wait(1.5f);
 		Assert.Equal(TextManager.translate["res_shop"], shop.labelTitle.text);
-		Send("MenuShop", "OnHome");
+		Send("MenuShop", "OnBack");
 		Wait(1.5f);
 		Assert.True(Shown("MenuHome"));
 	}
