@@ -5,6 +5,12 @@ using UnityEngine;
 
 namespace Host {
 
+/// <summary>What a scene's button sends when a touch reaches it: its screen and method, as the scene's wiring holds them.</summary>
+public class ButtonMessage : MonoBehaviour {
+	public GameObject target;
+	public string functionName;
+}
+
 /// <summary>
 /// Does the engine's part for the game: registers the scene builders, runs frames at 30 a second of
 /// simulated time and carries out the typed commands. Tests drive the game through it too.

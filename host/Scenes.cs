@@ -61,8 +61,7 @@ public static partial class Scenes {
 	/// <summary>
 	/// Fills a screen's unset widget, button, object and tween fields with children named after the
 	/// fields. A tween goes on the button of the same suffix (tweenPlay on btnPlay) when there is one;
-	/// it calls back the screen with callbacks[field], or with the default callback. A button sends
-	/// the screen callbacks[field], or On and its name after btn (after box when no btn has that name).
+	/// it calls back the screen with callbacks[field], or with the default callback.
 	/// </summary>
 	static void Wire(MonoBehaviour screen, string defaultCallback, params string[] callbacks) {
 		Dictionary<string, string> named = new Dictionary<string, string>();
@@ -80,17 +79,17 @@ public static partial class Scenes {
 				b.disabledSprite = f.Name + "_Off";
 				b.gameObject.AddComponent<BoxCollider>();
 				f.SetValue(screen, b);
-				Sends(b.gameObject, screen, f.Name, named);
+				Sends(b.gameObject, screen, f.Name);
 			} else if (ft == typeof(GameObject)) {
 				GameObject go = Obj(f.Name, t);
 				go.AddComponent<BoxCollider>();
 				f.SetValue(screen, go);
-				Sends(go, screen, f.Name, named);
+				Sends(go, screen, f.Name);
 			} else if (typeof(UISprite).IsAssignableFrom(ft)) {
 				UISprite s = Sprite(t, f.Name);
 				s.gameObject.AddComponent<BoxCollider>();
 				f.SetValue(screen, s);
-				Sends(s.gameObject, screen, f.Name, named);
+				Sends(s.gameObject, screen, f.Name);
 			} else if (ft == typeof(UIDraggablePanel)) {
 				UIDraggablePanel p = Child<UIDraggablePanel>(t, f.Name);
 				p.gameObject.AddComponent<UIPanel>();
@@ -112,15 +111,13 @@ public static partial class Scenes {
 		}
 	}
 
-	static void Sends(GameObject button, MonoBehaviour screen, string field, Dictionary<string, string> named) {
-		string method, name = field.Substring(Math.Min(3, field.Length));
-		if (!named.TryGetValue(field, out method)) {
-			if (!field.StartsWith("btn") && !(field.StartsWith("box") && screen.GetType().GetField("btn" + name) == null)) return;
-			method = "On" + name;
-		}
+	/// <summary>A button field sends the screen On and its name: btnShield OnShield, and boxX OnX when the screen has no btnX.</summary>
+	static void Sends(GameObject button, MonoBehaviour screen, string field) {
+		bool box = field.StartsWith("box") && screen.GetType().GetField("btn" + field.Substring(3)) == null;
+		if (!field.StartsWith("btn") && !box) return;
 		ButtonMessage message = button.AddComponent<ButtonMessage>();
 		message.target = screen.gameObject;
-		message.functionName = method;
+		message.functionName = "On" + field.Substring(3);
 	}
 
 	/// <summary>A button wobble for a screen: one icon whose tweens call the MenuMoveBtn back.</summary>
@@ -199,14 +196,5 @@ public static partial class Scenes {
 		Conclu conclu = Obj("Conclu", UI()).AddComponent<Conclu>();
 		conclu.tsEnd = Tween<TweenAlpha>(Sprite(conclu.transform, "End", "End").gameObject, conclu.gameObject, "OnEndAlpha", 1f);
 	}
-}
-}
-
-namespace Host {
-
-/// <summary>What a scene's button sends when a touch reaches it: its screen and method, as the scene's wiring holds them.</summary>
-public class ButtonMessage : MonoBehaviour {
-	public GameObject target;
-	public string functionName;
 }
 }

@@ -22,8 +22,7 @@ public abstract class UITweener : MonoBehaviour {
 	}
 
 	void Update() {
-		float dt = Time.realDelta;
-		factor += (duration > 0f ? dt / duration : 1f) * (forward ? 1f : -1f);
+		factor += (duration > 0f ? Time.realDelta / duration : 1f) * (forward ? 1f : -1f);
 		bool done = forward ? factor >= 1f : factor <= 0f;
 		if (done) factor = forward ? 1f : 0f;
 		Sample(factor);
