@@ -101,7 +101,7 @@ public static partial class Scenes {
 			System.Collections.Generic.List<UISprite> sprites = (System.Collections.Generic.List<UISprite>)typeof(MenuShop).GetField("listUp" + up + "Sprite").GetValue(shop);
 			for (int i = 0; i < 3; i++) sprites.Add(Sprite(line.transform, "Up" + up + i, "Upgrade"));
 		}
-		Wire(shop, "OnFinishScaleBtn", "tweenAlphaBG=OnFinishAlphaBG", "tweenTitle=OnEndMoveTitle", "tweenList=OnEndScaleList");
+		Wire(shop, "OnFinishScaleBtn", "tweenRestore=", "tweenAlphaBG=OnFinishAlphaBG", "tweenTitle=OnEndMoveTitle", "tweenList=OnEndScaleList");
 
 		FoxMenu fox = Obj("FoxMenu", panel).AddComponent<FoxMenu>();
 		fox.spriteAnim = Anim(fox.transform, "Fox", Atlas("FoxAtlas", "Run", "Jump", "Slide_Begin", "Slide_End"));

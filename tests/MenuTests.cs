@@ -237,9 +237,13 @@ public class MenuTests : GameTest {
 		Wait(1.5f);
 		Assert.Equal(TextManager.translate["res_forge"], shop.labelTitle.text);
 		Assert.True(shop.goCoins.activeSelf);
+		Assert.True(shop.btnLeft.gameObject.activeSelf);
+		Assert.False(shop.btnRight.gameObject.activeSelf);
 		Send("MenuShop", "OnLeft");
 		Wait(1.5f);
 		Assert.Equal(TextManager.translate["res_shop"], shop.labelTitle.text);
+		Assert.True(shop.btnRight.gameObject.activeSelf);
+		Assert.False(shop.btnLeft.gameObject.activeSelf);
 		Send("MenuShop", "OnBack");
 		Wait(1.5f);
 		Assert.True(Shown("MenuHome"));
