@@ -90,18 +90,18 @@ public class BGComposerTown : MonoBehaviour {
 	
 			goHouse.transform.localPosition = new Vector3(x, height, 1);
 
-			// A unit scale means the width lives in the children: use Wall.width if present, else
-			// the widest child scale.
-			if (goHouse.transform.localScale.x == 1) {
+			// A prefab of unit scale has its width in the children: use Wall.width if present, else
+			// the widest child scale, times the composer's scale.
+			if (listPfHouse[iHouse].transform.localScale.x == 1) {
 				Wall wall = goHouse.GetComponent<Wall>();
 				if (wall == null) {
 					float size1 = 0;
 					foreach (Transform t in goHouse.transform) {
 						if (t.localScale.x > size1) size1 = t.localScale.x;	
 					}
-					x += size1;
+					x += size1 * scale;
 				} else {
-					x += wall.width;
+					x += wall.width * scale;
 				}
 			} else {
 				x+= goHouse.transform.localScale.x;

@@ -67,9 +67,8 @@ public class BGManager : MonoBehaviour {
 		if (!firstTime) {
 			float factor;
 			if (isMenu) {
-				// The menu has no target, so it scrolls at a fixed rate derived from the physics
-				// timestep.
-				factor = Time.fixedDeltaTime * 90 * 2;
+				// The menu has no target, so it scrolls at a fixed rate of 180 units a second.
+				factor = Time.deltaTime * 90 * 2;
 			} else {
 				// Scroll distance is how far the target moved since last frame, so layers follow
 				// the player rather than time.
@@ -93,7 +92,7 @@ public class BGManager : MonoBehaviour {
 						if (listBG[i].randomWidth > 0) {
 							// Adds a random offset starting at randomMinX; when randomWidth is 0,
 							// the offset is exactly randomMinX.
-							listBG[i].listBG[j].transform.localPosition += (listBG[i].randomMinX + (float)rdm.NextDouble() * (listBG[i].randomMinX + listBG[i].randomWidth)) * Vector3.right;
+							listBG[i].listBG[j].transform.localPosition += (listBG[i].randomMinX + (float)rdm.NextDouble() * listBG[i].randomWidth) * Vector3.right;
 						} else {
 							listBG[i].listBG[j].transform.localPosition += listBG[i].randomMinX * Vector3.right;
 						}

@@ -210,14 +210,15 @@ public class Boss : MonoBehaviour {
 						if (nbFrames >= nbFramesTotal) {
 							stepState++;
 							timeY = 0;
+							originY = transform.localPosition.y;
 							// Stopping the velocity matters because the keep-pace update is
 							// skipped in stepState 2.
 							GetComponent<Rigidbody>().velocity = Vector3.zero;
 						}
 						nbFrames++;
 					} else if (stepState == 2) {
-						// Drops to 800 below targetY, then resumes Move at the end; originY and
-						// targetY are left unchanged.
+						// Drops from the height reached in phase 0 to 800 below targetY, then
+						// resumes Move at the end; targetY is left unchanged.
 						if (targetY - 800 != transform.localPosition.y) {
 							timeY += Time.deltaTime;
 							if (timeY >= 1) {

@@ -90,6 +90,8 @@ public class Character : MonoBehaviour
 		factorAccel = 0;
 
 		reinitPos = true;
+		isAscending = true;
+		factorJump = 0;
 
 		transform.localPosition = posInit;
 
@@ -341,8 +343,9 @@ public class Character : MonoBehaviour
 						case State.Jump_Slide:
 							if (stepState == 0)
 							{
-								// Wait to id on ground
+								// Landing ends the air slide, whether or not its timer has run out.
 								GetComponent<Rigidbody>().useGravity = true;
+								stepState++;
 							}
 							else if (stepState == 1)
 							{
@@ -351,11 +354,14 @@ public class Character : MonoBehaviour
 							}
 							else if (stepState == 2)
 							{
-								spriteAnim.play("Run", 0, null, string.Empty);
-								state = State.Run;
-								stepState = 0;
-								isAscending = true;
-								factorJump = 0;
+								if (spriteAnim.isPlaying == false)
+								{
+									spriteAnim.play("Run", 0, null, string.Empty);
+									state = State.Run;
+									stepState = 0;
+									isAscending = true;
+									factorJump = 0;
+								}
 							}
 							break;
 					}

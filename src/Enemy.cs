@@ -157,6 +157,7 @@ public class Enemy : MonoBehaviour {
 		SoundManager.Instance.play3DSound(SoundType.Kill_Mob2);
 
 		state = State.Dying;
+		stepState = 0;
 		GetComponent<Rigidbody>().useGravity = true;
 		GetComponent<Rigidbody>().isKinematic = false;
 		GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;

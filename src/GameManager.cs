@@ -1511,7 +1511,7 @@ public class GameManager : MonoBehaviour
                             // Matching is by prefab name against listPfDanger, and the first entry
                             // with that name is used. A Sign keeps the break order set on the
                             // pattern.
-                            if (listPfDanger[i].pf.name == o.name)
+                            if (listPfDanger[i].pf != null && listPfDanger[i].pf.name == o.name)
                             {
                                 Obstacle obs = createObstacle(listPfDanger[i], pos + o.transform.localPosition);
 
@@ -1529,7 +1529,7 @@ public class GameManager : MonoBehaviour
                     {
                         for (int i = 0; i < listPfDanger.Count; i++)
                         {
-                            if (listPfDanger[i].pf.name == o.name)
+                            if (listPfDanger[i].pf != null && listPfDanger[i].pf.name == o.name)
                             {
                                 createEnemy(listPfDanger[i], pos + o.transform.localPosition);
                                 break;
@@ -1541,7 +1541,7 @@ public class GameManager : MonoBehaviour
                     {
                         for (int i = 0; i < listPfDanger.Count; i++)
                         {
-                            if (listPfDanger[i].pf.name == o.name)
+                            if (listPfDanger[i].pf != null && listPfDanger[i].pf.name == o.name)
                             {
                                 createEnemyComposed(listPfDanger[i], pos + o.transform.localPosition);
                                 break;
@@ -1984,7 +1984,7 @@ public class GameManager : MonoBehaviour
                                 {
                                     for (int i = 0; i < listPfDanger.Count; i++)
                                     {
-                                        if (listPfDanger[i].pf.name == o.name)
+                                        if (listPfDanger[i].pf != null && listPfDanger[i].pf.name == o.name)
                                         {
                                             Obstacle obs = createObstacle(listPfDanger[i], posEnemy + o.transform.localPosition);
                                             createCoins(posEnemy + o.transform.localPosition, listPfDanger[i].height, listPfDanger[i].width, listPfDanger[i].nothing);
@@ -2085,7 +2085,7 @@ public class GameManager : MonoBehaviour
                         GameObject go = Spawner.Instantiate(pfCoin);
                         go.transform.parent = transCoins;
                         go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                        Vector3 pos = bezier(v1, v2, v3, (float)i / (float)(nbCoins - 1));
+                        Vector3 pos = bezier(v1, v2, v3, nbCoins > 1 ? (float)i / (float)(nbCoins - 1) : 0.5f);
                         go.transform.localPosition = pos;
                         listBonus.Add(go);
                     }
@@ -2132,7 +2132,7 @@ public class GameManager : MonoBehaviour
                         GameObject go = Spawner.Instantiate(pfCoin);
                         go.transform.parent = transCoins;
                         go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                        Vector3 pos = Vector3.Lerp(v1, v2, (float)i / (float)(nbCoins - 1));
+                        Vector3 pos = Vector3.Lerp(v1, v2, nbCoins > 1 ? (float)i / (float)(nbCoins - 1) : 0.5f);
                         go.transform.localPosition = pos;
                         listBonus.Add(go);
                     }
@@ -2720,9 +2720,9 @@ public class GameManager : MonoBehaviour
         ManagerUI.Instance.activateButtons();
         ManagerUI.Instance.show();
         // Resuming from the menu during a tutorial pause keeps the freeze, so the pause still
-        // waits for the input it asks for.
+        // waits for the input it asks for; bullet time still running resumes slowed.
         if(!pausedTuto)
-            Time.timeScale = speed;
+            Time.timeScale = bulletTimeIsActive ? 0.4f : speed;
         paused = false;
     }
     #endregion

@@ -49,7 +49,7 @@ public class Pale : MonoBehaviour
 				time = timeRotate;
 			
 			// OutElastic from 1 down to 0 gives a springy swing of the box from 40 to 0 degrees.
-			float a = (1f + OutElastic(time / timeRotate, 1f, -1f, 1f, 0f, 0f)) * 40f;
+			float a = (1f - OutElastic(time / timeRotate, 1f, -1f, 1f, 0f, 0f)) * 40f;
 			spriteMouleBack.transform.localRotation = Quaternion.Euler(0f, 0f, 40f - a);
 
 			if (time >= timeRotate)

@@ -43,7 +43,7 @@ public class Pirahna : MonoBehaviour
                 return;
         }
 
-        if (timeWait > 0f)
+        if (timeWait >= 0f)
         {
             timeWait -= Time.deltaTime;
             if (timeWait <= 0f)

@@ -93,11 +93,14 @@ public class Squirrel : MonoBehaviour {
 			transform.localPosition+=(enemyTarget.transform.position+halfHeightEnemy*Vector3.up-transform.position).normalized*speedAttack*Time.deltaTime;
 			break;
 		case State.Return:
-			transform.localPosition = new Vector3(Mathf.Lerp(transform.localPosition.x,GameManager.Instance.player.rig.transform.localPosition.x+GameManager.Instance.player.transform.localPosition.x+40,Time.deltaTime),Mathf.Lerp(transform.localPosition.y,GameManager.Instance.player.rig.transform.localPosition.y+GameManager.Instance.player.transform.localPosition.y+100,Time.deltaTime),transform.localPosition.z);
-			// Back to idle once x drops behind the slot beside the player.
-			if(transform.localPosition.x < GameManager.Instance.player.rig.transform.localPosition.x+GameManager.Instance.player.transform.localPosition.x+40 )
+			if(GameManager.Instance.player!=null)
 			{
-				state=State.Idle;
+				transform.localPosition = new Vector3(Mathf.Lerp(transform.localPosition.x,GameManager.Instance.player.rig.transform.localPosition.x+GameManager.Instance.player.transform.localPosition.x+40,Time.deltaTime),Mathf.Lerp(transform.localPosition.y,GameManager.Instance.player.rig.transform.localPosition.y+GameManager.Instance.player.transform.localPosition.y+100,Time.deltaTime),transform.localPosition.z);
+				// Back to idle once x drops behind the slot beside the player.
+				if(transform.localPosition.x < GameManager.Instance.player.rig.transform.localPosition.x+GameManager.Instance.player.transform.localPosition.x+40 )
+				{
+					state=State.Idle;
+				}
 			}
 			break;
 		}
