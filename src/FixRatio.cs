@@ -17,7 +17,7 @@ public class FixRatio : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		if (repositionNow || ( resolution.x!=Screen.width && resolution.y!=Screen.height)) {
+		if (repositionNow || ( resolution.x!=Screen.width || resolution.y!=Screen.height)) {
 
 			// Width over height; portrait screens give values below 1.
 			float ratio = (float)Screen.width/Screen.height;

@@ -175,8 +175,11 @@ public class MenuHome : MenuType {
 		tweenPlay.Reset();
 		tweenMoreGames.Play(true);
 		tweenMoreGames.Reset();
+		if(isShowingAppOfDay)
+		{
 		tweenAppOfDay.Play(true);
 		tweenAppOfDay.Reset();
+		}
 
 		tweenGPS.gameObject.SetActive(true);
 		tweenGPS.Play(true);
@@ -244,7 +247,7 @@ public class MenuHome : MenuType {
 	{
 		btnPlay.GetComponent<Collider>().enabled=true;
 		btnMoreGames.GetComponent<Collider>().enabled=true;
-		btnAppOfDay.GetComponent<Collider>().enabled=true;
+		btnAppOfDay.GetComponent<Collider>().enabled=false;
 		btnGPS.GetComponent<Collider>().enabled=true;
 		btnFacebook.GetComponent<Collider>().enabled=true;
 		btnShare.GetComponent<Collider>().enabled=true;
@@ -397,6 +400,7 @@ public class MenuHome : MenuType {
 		// them apart.
 		if(isExiting)
 		{
+		isExiting=false;
 		if(answer==1)
 		{
 		   Application.Quit();

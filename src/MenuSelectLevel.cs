@@ -241,6 +241,8 @@ public class MenuSelectLevel : MenuType
 		
 		leftArrow.SetActive(false);
 		rightArrow.SetActive(false);
+		// Back waits for the slide to end, as it does after show.
+		btnBack.GetComponent<Collider>().enabled = false;
 	}
 	
 	private void OnLevel(int idLevel)

@@ -371,11 +371,12 @@ public class MenuShop : MenuType {
 		MenuManager.Instance.showHome();
 	}
 	
-	#if !UNITY_IPHONE
 	void Update(){
-		if (Input.GetKey(KeyCode.Escape)){
+		#if !UNITY_IPHONE
+		if (Input.GetKey(KeyCode.Escape) && !isHiding){
 			OnBack();
 		}
+		#endif
 		#region UpDown
 		UIDraggablePanel panel;
 		if (showForge){
@@ -429,7 +430,6 @@ public class MenuShop : MenuType {
 		}
 		#endregion
 	} 
-	#endif
 	
 	public void OnBuy2Luck(){
 		SoundManager.Instance.playSound(SoundType.Click);
@@ -651,7 +651,7 @@ public class MenuShop : MenuType {
 	}
 	
 	public void OnInAppPrice(string identifier, string price){
-		switch (identifier){
+		switch (identifier.ToLower()){
 		case "com.renrivan.game.runner.2luck":
 			priceSecondLuck.text = price;
 			break;
@@ -727,7 +727,6 @@ public class MenuShop : MenuType {
 	public void OnUpgradeFish(){
 		Debug.Log("Upgrade Fish");
 		if (SaveManager.Instance.upgradeFish < listUpFishSprite.Count){
-			SoundManager.Instance.playSound(SoundType.Click);
 			int price = Manager.Instance.getPriceUpgrade(TypeBonus.Bridge, SaveManager.Instance.upgradeFish);
 			if (SaveManager.Instance.currentGold >= price){
 				SoundManager.Instance.playSound(SoundType.Click);

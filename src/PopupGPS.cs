@@ -23,8 +23,8 @@ public class PopupGPS : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each call adds OnSignIn to the event again and only OnDestroy removes it, so repeated opens
-	/// add duplicate handlers.
+	/// Each call takes OnSignIn off the event before adding it, so repeated opens keep one handler;
+	/// OnDestroy removes it.
 	/// </summary>
 	public void showPopupGPS() {
 		isHiding = false;
@@ -63,6 +63,7 @@ public class PopupGPS : MonoBehaviour {
             boxLeaderboard.GetComponent<Collider>().enabled = false;
         }
 		
+		CollectionEventManager.eventGameServices_onSignInSucceeded -= OnSignIn;
 		CollectionEventManager.eventGameServices_onSignInSucceeded += OnSignIn;
 	}
 	

@@ -46,6 +46,8 @@ public class PopupMenu : MonoBehaviour {
 
 	public void hide() {
 		isHiding = true;
+		boxYes.GetComponent<Collider>().enabled = false;
+		boxNo.GetComponent<Collider>().enabled = false;
 		tweenQuestion.Play(false);
 		tweenQuestion.Reset();
 		tweenYes.Play(false);

@@ -666,11 +666,14 @@ public class SaveManager : MonoBehaviour {
 		FileStream fs = new FileStream(filePath, FileMode.Open);
 		BinaryReader r = new BinaryReader (fs);
 		// Reads exactly data.Length shorts; a shorter file throws EndOfStreamException from
-		// ReadInt16.
-		for (int i = 0; i < data.Length; i++) {
-			data[i] = r.ReadInt16 ();
+		// ReadInt16, and the file is closed either way.
+		try {
+			for (int i = 0; i < data.Length; i++) {
+				data[i] = r.ReadInt16 ();
+			}
+		} finally {
+			fs.Close();
 		}
-		fs.Close();
 	}
 
 	private static Dictionary<string, int> jh;

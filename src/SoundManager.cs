@@ -175,6 +175,7 @@ public class SoundManager : MonoBehaviour {
 			timeCur = 0;
 			timeFade = fade;
 			fadePlay = true;
+			fadeStop = false;
 			listAudio[0].volume = 0;
 			listAudio[0].clip = listSound[(int)clip];
 			listAudio[0].Play();
@@ -182,6 +183,9 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void playFade2Music(SoundType clip, float fade = 0) {
+		if (!SaveManager.Instance.music || noSound){
+			return;
+		}
 		timeCur = 0;
 		timeFade = fade;
 		fade2Music = true;

@@ -163,6 +163,8 @@ public class UIMagmaTransformAnimation : MonoBehaviour
 							nbLoop--;
 							if(nbLoop <= 0)
 							{
+								// Back on the last frame, so a later resume reads a valid frame.
+								idFSCurrent --;
 								isPlay = false;
 								if(target != null)
 								{
