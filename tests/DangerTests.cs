@@ -76,7 +76,23 @@ public class DangerTests : RunTest {
 	}
 
 	[Fact]
+	public void APatternsObstaclesArePlacedByNamePastAnEntryWithoutAPrefab() {
+		Run(Mode.Survival, 0, true);
+		gm.listPfDanger.RemoveAll(d => d.pf.name != "RockPair" && d.pf.name != "Rock");
+		gm.listPfDanger.Insert(0, new TypePfDanger());
+		player.timeInvincible = 100f;
+		int before = gm.transObstacles.childCount;
+		Assert.True(Until(() => gm.transObstacles.childCount > before, 10f));
+		Assert.DoesNotContain("NullReferenceException", output.ToString());
+	}
+
+	[Fact]
 	public void APiranhaJumpsWhenNearBitesAndASlideKillsIt() {
+		seed = 2;
+		Pirahna first = Ahead<Pirahna>("Piranha", 900f);
+		Assert.True(Until(() => first.splash.isPlaying, 3f));
+		Assert.True(first.sprPiranha.isPlaying);
+		seed = 1;
 		Pirahna piranha = Ahead<Pirahna>("Piranha", 900f);
 		float rest = piranha.piranha.transform.localPosition.y;
 		Assert.True(Until(() => piranha.piranha.transform.localPosition.y > rest + 50f, 5f));

@@ -99,6 +99,12 @@ public class MenuTests : GameTest {
 		Assert.False(popup.gameObject.activeSelf);
 		Assert.False(Engine.quit);
 		Assert.True(Shown("MenuHome"));
+		MenuManager.Instance.showPopupYesNo("?", "yes", "no");
+		Wait(1f);
+		Send("Popup", "OnYes");
+		Wait(1f);
+		Assert.False(Engine.quit);
+		Assert.Equal(1, Count("[plugin] showAchievements"));
 
 		Runner.Key(KeyCode.Escape, 0.1f);
 		Wait(1f);
@@ -244,9 +250,13 @@ public class MenuTests : GameTest {
 		Assert.Equal(TextManager.translate["res_shop"], shop.labelTitle.text);
 		Assert.True(shop.btnRight.gameObject.activeSelf);
 		Assert.False(shop.btnLeft.gameObject.activeSelf);
-		Send("MenuShop", "OnBack");
+		List<AudioClip> played = SoundManager.Instance.effect.played;
+		int clicks = played.FindAll(c => c.name == "Click").Count;
+		Runner.Key(KeyCode.Escape, 0.3f);
 		Wait(1.5f);
+		Assert.Equal(clicks + 1, played.FindAll(c => c.name == "Click").Count);
 		Assert.True(Shown("MenuHome"));
+		Assert.False(Shown("MenuShop"));
 	}
 
 	[Fact]

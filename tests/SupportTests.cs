@@ -23,6 +23,12 @@ public class SupportTests : GameTest {
 		Assert.Equal("Music_InGame", sound.listAudio[0].clip.name);
 		Assert.True(sound.listAudio[0].isPlaying);
 		Assert.Equal(1f, sound.listAudio[0].volume);
+		sound.stopMusic(1f);
+		Wait(0.3f);
+		sound.playMusic(SoundType.Music_Menu, 0.5f);
+		Wait(1.2f);
+		Assert.True(sound.listAudio[0].isPlaying);
+		Assert.Equal(1f, sound.listAudio[0].volume);
 
 		sound.playSound(SoundType.Coin);
 		Assert.Equal("Coin", sound.effect.clip.name);
@@ -48,6 +54,8 @@ public class SupportTests : GameTest {
 		sound.playSound(SoundType.Coin);
 		Assert.Null(sound.effect.clip);
 		Assert.Null(sound.play3DSound(SoundType.Heart));
+		sound.playFade2Music(SoundType.Music_InGame, 1f);
+		Assert.False(sound.listAudio[1].isPlaying);
 		int before = Handheld.vibrations;
 		sound.vibrate();
 		Assert.Equal(before, Handheld.vibrations);
@@ -148,6 +156,9 @@ public class SupportTests : GameTest {
 		Assert.Equal(new Vector3(50, 10, 0), anim.transform.localPosition);
 		Runner.Wait(0.2f);
 		Assert.False(anim.isPlaying);
+		anim.resume();
+		Runner.Wait(0.3f);
+		Assert.DoesNotContain("Exception", output.ToString());
 
 		Start("Menu");
 		Wait(2f);
@@ -215,9 +226,18 @@ public class SupportTests : GameTest {
 		float farX = world.listBG[0].listBG[0].transform.localPosition.x;
 		GameObject firstHill = hills.listBG[0];
 		float hillX = firstHill.transform.localPosition.x;
+		town.scale = 0.5f;
 		Wait(3f);
 		Assert.True(world.listBG[0].listBG[0].transform.localPosition.x < farX);
 		Assert.True(!firstHill.activeSelf || firstHill.transform.localPosition.x < hillX);
+		Wait(10f);
+		int halved = 0;
+		for (int i = 1; i < town.listBG.Count; i++) {
+			if (town.listBG[i - 1].transform.localScale.x != 0.5f) continue;
+			halved++;
+			Assert.True(town.listBG[i].transform.localPosition.x - town.listBG[i - 1].transform.localPosition.x >= 74f);
+		}
+		Assert.True(halved > 1);
 	}
 
 	[Fact]
