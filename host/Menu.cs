@@ -27,6 +27,7 @@ public static partial class Scenes {
 		home.menuMoveBtn = MoveBtn(home.transform);
 		PopupGPS gps = home.popupGPS = Panel<PopupGPS>(panel);
 		Wire(home, "OnFinishScaleBtn", "tweenBg=OnFinishAlpha", "tweenLogo=");
+		home.btnAppOfDay.GetComponent<Collider>().enabled = false; // off until OnShowAppOfDay, as Start collapses it
 		Obj("Logo", home.transform);
 
 		gps.menuHome = home;

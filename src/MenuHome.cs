@@ -219,7 +219,7 @@ public class MenuHome : MenuType {
 			// The Game Center button stays disabled here because it is hidden in Start.
 			btnPlay.GetComponent<Collider>().enabled=true;
 			btnMoreGames.GetComponent<Collider>().enabled=true;
-			btnAppOfDay.GetComponent<Collider>().enabled=true;
+			btnAppOfDay.GetComponent<Collider>().enabled=isShowingAppOfDay;
 			btnGPS.GetComponent<Collider>().enabled=true;
 			btnFacebook.GetComponent<Collider>().enabled=true;
 			btnShare.GetComponent<Collider>().enabled=true;
