@@ -95,11 +95,11 @@ public class BGComposerTown : MonoBehaviour {
 			if (listPfHouse[iHouse].transform.localScale.x == 1) {
 				Wall wall = goHouse.GetComponent<Wall>();
 				if (wall == null) {
-					float size1 = 0;
+					float maxWidth = 0;
 					foreach (Transform t in goHouse.transform) {
-						if (t.localScale.x > size1) size1 = t.localScale.x;	
+						if (t.localScale.x > maxWidth) maxWidth = t.localScale.x;	
 					}
-					x += size1 * scale;
+					x += maxWidth * scale;
 				} else {
 					x += wall.width * scale;
 				}

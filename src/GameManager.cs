@@ -2537,7 +2537,7 @@ public class GameManager : MonoBehaviour
             case TypeBonus.Squirrel:
                 if (squirrel == null)
                 {
-                    GameObject pfGoSquirrel =
+                    GameObject goSquirrel =
                     (GameObject)GameObject.Instantiate(
                         pfSquirrel,
                         this.transform.position,
@@ -2545,7 +2545,7 @@ public class GameManager : MonoBehaviour
                        )
                     ;
 
-                    squirrel = pfGoSquirrel.GetComponent<Squirrel>();
+                    squirrel = goSquirrel.GetComponent<Squirrel>();
                     squirrel.transform.parent = panelGame.transform;
                     squirrel.transform.localPosition = new Vector3(squirrel.transform.localPosition.x, squirrel.transform.localPosition.y + 100, squirrel.transform.localPosition.z);
                     squirrel.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

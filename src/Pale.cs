@@ -186,18 +186,18 @@ public class Pale : MonoBehaviour
 			return b + c;
 		if (p == 0f)
 			p = d * 0.3f;
-		float num;
+		float shift;
 		if (a < Mathf.Abs(c))
 		{
 			a = c;
-			num = p / 4f;
+			shift = p / 4f;
 		}
 		else
 		{
-			num = p / 6.28318548f * Mathf.Asin(c / a);
+			shift = p / 6.28318548f * Mathf.Asin(c / a);
 		}
 
-		return a * Mathf.Pow(2f, -10f * t) * Mathf.Sin((t * d - num) * 6.28318548f / p) + c + b;
+		return a * Mathf.Pow(2f, -10f * t) * Mathf.Sin((t * d - shift) * 6.28318548f / p) + c + b;
 	}
 
 	public Vector3 getTargetBonus()

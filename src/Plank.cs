@@ -20,8 +20,8 @@ public class Plank : MonoBehaviour {
             {
                 // The Player component sits three parents above the collider tagged "Player", so
                 // that hierarchy depth must be kept.
-                Player index = other.transform.parent.parent.parent.GetComponent<Player>();
-                if (index.state != Player.State.Slide && index.state != Player.State.Jump_Slide)
+                Player player = other.transform.parent.parent.parent.GetComponent<Player>();
+                if (player.state != Player.State.Slide && player.state != Player.State.Jump_Slide)
                 {
                     GameManager.Instance.killPlayer(Vector3.left);
                 }
