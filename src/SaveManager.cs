@@ -676,8 +676,6 @@ public class SaveManager : MonoBehaviour {
 		}
 	}
 
-	private static Dictionary<string, int> jh;
-
 	/// <summary>
 	/// Upload runs only after the first cloud blob has arrived and been merged, so local values
 	/// never overwrite cloud progress the device has not seen yet. Setting updateData before then

@@ -150,7 +150,7 @@ public class Squirrel : MonoBehaviour {
 		{
 			// The enemy collider is nested two levels below the object that holds Enemy.
 			setTarget(null);
-			((collision.transform.parent.parent).GetComponent<Enemy>() as Enemy).dead(true);
+			collision.transform.parent.parent.GetComponent<Enemy>().dead(true);
 		}
 	}
 
@@ -159,7 +159,7 @@ public class Squirrel : MonoBehaviour {
 		if(other.gameObject.tag=="Enemy")
 		{
 			setTarget(null);
-			((other.transform.parent.parent).GetComponent<Enemy>() as Enemy).dead(true);
+			other.transform.parent.parent.GetComponent<Enemy>().dead(true);
 		}
 	}
 }

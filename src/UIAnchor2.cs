@@ -159,11 +159,8 @@ public class UIAnchor2 : MonoBehaviour
 		}
 
 		//relativeOffset
-		float getWidth = mRect.width;
-		float getHeight = mRect.height;
-
-		v.x += relativeOffset.x * getWidth;
-		v.y += relativeOffset.y * getHeight;
+		v.x += relativeOffset.x * mRect.width;
+		v.y += relativeOffset.y * mRect.height;
 		// If this is a UI camera, make sure the position is an integer
 		// It's also important to make sure that the anchored object is also an integer
 		// otherwise antialiasing artifacts appear as soon as the object is no longer aligned

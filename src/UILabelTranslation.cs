@@ -11,8 +11,7 @@ public class UILabelTranslation: MonoBehaviour{
             UILabel label = GetComponent<UILabel>();
             if (label != null)
             {
-                string a = label.text;
-                label.text = TextManager.translate[a];
+                label.text = TextManager.translate[label.text];
             }
 
             if (upperCase && label != null)
